@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+using NordaLix.Api;
+using NordaLix.Utils;
+using NordaLix.UI.Theme;
+
+namespace NordaLix.UI
+{
+	public class AppHeaderRenderer : HeaderRenderer
+	{
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+namespace NordaLix.UI
+{
+	/// <summary>
+	/// Base type for renderers that produce list pages.
+	/// </summary>
+	public abstract class ListRenderer:PageRenderer
+    {
+
+
+
+
+	}
+}

@@ -1,0 +1,300 @@
+using System;
+using System.Threading.Tasks;
+using NordaLix.UI.Theme;
+using Xamarin.Forms;
+using NordaLix.Api;
+using NordaLix.Xamarin;
+using NordaLix.Utils;
+using NordaLix.Api.YouTube;
+using NordaLix.Api.Vimeo;
+
+namespace NordaLix.UI
+{
+	public class SimpleHeaderRenderer:HeaderRenderer
+	{
+		/// <summary>
+		/// Shared web view mode for all embeds.
+		/// </summary>
+		public static int WebViewMode = AdvancedWebView.DOMAIN;
+
+		public static AspectFrame GetEmbed(string embed, Design design)
+		{
+
+			AdvancedWebView webView = new AdvancedWebView()
+			{
+				Source = new HtmlWebViewSource()
+				{
+					Html = HtmlUtils.Wrap(embed, Xamarin.UIUtils.ToHex(design.BodyBackgroundColor)),
+				},
+				BackgroundColor = Color.Transparent,
+				AllowScroll = false,
+				Mode = WebViewMode,
+			};
+			// Latest embed becomes the app's current web view, replacing any earlier one.
+			NordaLix.CurrentWebView = webView;
+
+			AspectFrame aspectFrame = Xamarin.UIUtils.AspectFrame(webView);
+
+			return aspectFrame;
+		}
+
+		public static AspectFrame GetEmbed(string url, string embed, Design design)
+		{
+
+			AdvancedWebView webView = new AdvancedWebView()
+			{
+				Source = url,
+				BackgroundColor = Color.Transparent,
+				AllowScroll = false,
+				Mode = WebViewMode,
+				Original = url
+			};
+			
+			NordaLix.CurrentWebView = webView;
+
+			AspectFrame aspectFrame = Xamarin.UIUtils.AspectFrame(webView);
+
+			return aspectFrame;
+		}
+
+		public VideoComponent Video;
+		/// <summary>
+		/// Loads optional data first because stream and file URLs may only be known after it. The
+		/// stream URL is preferred; if both are null the source is left unchanged.
+		/// </summary>
+		public async Task<bool> SetSource(NordaLix.Api.Item item)
+        {
+			await item.LoadOptional();
+
+			if (item.StreamUrl != null)
+			{
+				Video.Source = new System.Uri( item.StreamUrl );
+			}
+			else if (item.FileUrl != null)
+			{
+				Video .Source = new System.Uri(item.FileUrl);
+			}
+
+			return true;
+        }
+
+        public override View GetHeaderView(Api.Item item, Parent parent, Page page, Design design)
+        {
+			// Video items with raw data get a player at 16:9 filling the width.
+			if(item.IsSingle && item.HasRaw)
+            {
+				if(item is YouTubeVideo || item is VimeoVideo)
+                {
+					Video = new VideoComponent(this, design)
+					{
+						AspectRatio = 16.0 / 9.0,
+						Width = 0,
+						Thumbnail = item.Image,
+						Navigation = parent.Navigation,
+					};
+					// Not awaited, so the view returns at once with the thumbnail and the source
+					// arrives later.
+					SetSource(item);
+					return Video.View;
+				}
+			}
+
+
+			if (item.IsSingle && !StringUtils.Blank(item.EmbedUrl))
+            {
+				// Outside Android the embed loads from its URL; on Android the raw embed markup is
+				// wrapped as HTML instead.
+				if (!PlatformUtilsInterface.IsAndroid())
+				{
+					AspectFrame blog_frame = GetEmbed(item.EmbedUrl, item.Embed, design);
+
+					return blog_frame;
+				}
+				else
+                {
+					AspectFrame blog_frame = GetEmbed(item.Embed, design);
+
+					return blog_frame;
+				}
+			}
+			else if(item.IsSingle && !StringUtils.Blank(item.Image))
+            {
+				ImageComponent imageComponent = new ImageComponent(this, design)
+				{
+					Url = item.Image,
+					AspectRatio = 16.0/9.0,
+					Width = 0,
+					Corners = 0,
+				};
+
+				return imageComponent.View;
+            }
+
+			return null;
+        }
+
+		public long Hyperlink = -1;
+
+		/// <summary>
+		/// Per-renderer setting wins over the design; -1 means unset.
+		/// </summary>
+		public long GetHyperlink(Design design)
+        {
+			if(Hyperlink != -1)
+            {
+				return Hyperlink;
+            }
+			return design.Hyperlink;
+        }
+
+        public override View GetContentView(Item item, Parent parent, Page page, Design design)
+        {
+			// Header items build their own content view.
+			if(item is HeaderItem headerItem)
+            {
+				return headerItem.GetHeaderView();;
+            }
+			else if (item.IsSingle)
+			{
+
+				StackLayout stack = new StackLayout();
+				// Display flags pick parts: 1 title, 2 body, 4 owner, 8 date, 16 rating, 32 price.
+				if(design.CheckPage(Display, 1))
+                {
+					Label title = new Label()
+					{
+						Text = NordaLix.UI.TextComponent.GetTitle(item.Title, design),
+						TextColor = design.TitleColor,
+						Font = design.TitleFont,
+						FontFamily = design.TitleFontFamily,
+					};
+
+					stack.Children.Add(title);
+				}
+
+				// The owner/date row is created when either cell flag is set, though each part is
+				// then checked with page flags, so the row can be empty.
+				if(design.CheckCell(Display, 4) || design.CheckCell(Display, 8))
+				{
+					StackLayout stack2 = new StackLayout()
+					{
+						Orientation = StackOrientation.Horizontal,
+						HorizontalOptions = LayoutOptions.FillAndExpand,
+					};
+					stack.Children.Add(stack2);
+
+					if(design.CheckPage(Display, 4) && item.Owner != null && !StringUtils.Blank(item.Owner.Title))
+					{
+						Label owner = new Label()
+						{
+							Text = item.Owner.Title,
+							TextColor = design.BodyColor,
+							Font = design.BodyFont,
+							FontFamily = design.BodyFontFamily,
+							HorizontalOptions = LayoutOptions.Start,
+						};
+						// Static owners are shown as plain text with no link.
+						if(!(item.Owner is StaticItem))
+                        {
+							TapGestureRecognizer tap = new TapGestureRecognizer();
+
+							tap.Tapped += async (s, e)  =>
+							{
+								parent.Open(item.Owner);
+							};
+							owner.GestureRecognizers.Add(tap);
+						}
+
+						stack2.Children.Add(owner);
+					}
+					if(design.CheckPage(Display, 8))
+					{
+						if (!DateUtils.Blank(item.Created))
+						{
+							Label created = new Label()
+							{
+								Text = item.Created.ToString(design.ShortDateFromat),
+								TextColor = design.BodyColor,
+								Font = design.BodyFont,
+								FontFamily = design.BodyFontFamily,
+								HorizontalTextAlignment = TextAlignment.End,
+								HorizontalOptions = LayoutOptions.EndAndExpand,
+								MaxLines = 1,
+								LineBreakMode = LineBreakMode.NoWrap
+							};
+							stack2.Children.Add(created);
+						}
+					}
+				}
+
+				if(design.CheckPage(Display, 16) || design.CheckPage(Display, 32))
+                {
+					StackLayout starStack = new StackLayout()
+					{
+						Orientation = StackOrientation.Horizontal,
+						HorizontalOptions = LayoutOptions.FillAndExpand,
+					};
+
+					stack.Children.Add(starStack);
+
+					if(design.CheckPage(Display, 16))
+                    {
+						double value = item.Rating;
+
+						View rating = Xamarin.UIUtils.LabelStar(value, design);
+						rating.HorizontalOptions = LayoutOptions.Start;
+						starStack.Children.Add(rating);
+					}
+
+					if (design.CheckPage(Display, 32))
+					{
+						string price = item.FormattedPrice;
+
+						Label label = Xamarin.UIUtils.LabelBody(price, design);
+						label.HorizontalTextAlignment = TextAlignment.End;
+						label.HorizontalOptions = LayoutOptions.EndAndExpand;
+						starStack.Children.Add(label);
+					}
+				}
+
+				if(design.CheckPage(Display, 2))
+                {
+					LabelComponent labelComponent = new LabelComponent(this, design)
+					{
+						Parent = parent,
+					};
+					Xamarin.AdvancedLabel body = (Xamarin.AdvancedLabel)labelComponent.CreateView();
+					
+					body.Font = design.BodyFont;
+					body.FontFamily = design.BodyFontFamily;
+
+					// Only a value of 1 renders the body as HTML; anything else shows plain text.
+					if(GetHyperlink(design) == 1)
+					{
+						body.HtmlText = item.Body;
+					}
+					else
+					{
+						body.Text = item.Body;
+					}
+
+					stack.Children.Add(body);
+				}
+
+				// The finished stack is wrapped as a component, then in a wrap and a cell, to get
+				// standard cell styling.
+				NordaLix.UI.CellComponent cellComponent = new NordaLix.UI.CellComponent(this, design)
+				{
+					Child = new NordaLix.UI.WrapComponent(this, design)
+                    {
+						Body = new ViewComponent(this, design, stack).View,
+                    }.View
+				};
+
+				return cellComponent.View;
+			}
+
+			return null;
+		}
+	}
+}

@@ -1,0 +1,156 @@
+using System;
+using Xamarin.Forms;
+using NordaLix.UI.Theme;
+using NordaLix.Xamarin;
+using MediaElement = Xamarin.CommunityToolkit.UI.Views.MediaElement;
+namespace NordaLix.UI
+{
+	/// <summary>
+	/// Video in an aspect frame, either as an inline player or as a thumbnail with a play icon that
+	/// opens full screen when tapped.
+	/// </summary>
+	public class VideoComponent : Component
+	{
+		private MediaElement Video;
+		private View Content;
+		public String Thumbnail { get; set; }
+		private Uri source;
+		public double Width { get; set; }
+		public double Height { get; set; } = -1;
+		public double AspectRatio { get; set; }
+		public INavigation Navigation { get; set; }
+		public Uri Source 
+		{
+			get
+			{
+				return source;
+			}
+			set
+			{
+				// Before CreateView the source is only stored. After it, the value is also pushed
+				// to the inline player if one exists.
+				source = value;
+				if (Video != null) Video.Source = source;
+			}
+		}
+		public VideoComponent(Renderer renderer, Design design) : base(renderer, design)
+		{
+		}
+		public override View CreateView()
+		{
+			// Style 2 always uses the tap-to-play thumbnail, and style 1 uses it only on Android.
+			// Every other style plays inline with autoplay.
+			if (Design.VideoStyle == 2 || (Design.VideoStyle == 1 && PlatformUtilsInterface.IsAndroid()))
+			{
+				View tmp = null;
+				// Without a thumbnail, a transparent frame still gives the tap an area to land on.
+				if (Utils.StringUtils.Blank(Thumbnail))
+				{
+					global::Xamarin.Forms.Frame frame = new global::Xamarin.Forms.Frame();
+					frame.HorizontalOptions = LayoutOptions.FillAndExpand;
+					frame.VerticalOptions = LayoutOptions.FillAndExpand;
+					frame.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
+					frame.BorderColor = global::Xamarin.Forms.Color.Transparent;
+					tmp = frame;
+				}
+				else
+				{
+					tmp = new global::Xamarin.Forms.Image
+					{
+						HorizontalOptions = LayoutOptions.FillAndExpand,
+						VerticalOptions = LayoutOptions.FillAndExpand,
+						Source = NordaLix.GetImage(Thumbnail),
+						Aspect = global::Xamarin.Forms.Aspect.AspectFill,
+						BackgroundColor = global::Xamarin.Forms.Color.Transparent
+					};
+				}
+				global::Xamarin.Forms.Image play = new global::Xamarin.Forms.Image
+				{
+					WidthRequest = 30,
+					HeightRequest = 30,
+					Source = Utils.Resources.GetImage("play.png")
+				};
+				this.Content = new OverlayImage(tmp, play)
+				{
+					HorizontalOptions = LayoutOptions.FillAndExpand,
+					VerticalOptions = LayoutOptions.FillAndExpand
+				};
+				var tab = new TapGestureRecognizer();
+				tab.Tapped += (s, e) =>
+				{
+					// The modal player gets Source as it is at tap time, and Navigation must be
+					// set by then.
+					Navigation.PushModalAsync(new FullScreenVideo(Source) { BackgroundColor = global::Xamarin.Forms.Color.Black });
+				};
+				Content.GestureRecognizers.Add(tab);
+			}
+			else
+			{
+				Video = new MediaElement
+				{
+					HorizontalOptions = LayoutOptions.Fill,
+					VerticalOptions = LayoutOptions.Fill,
+					BackgroundColor = global::Xamarin.Forms.Color.Transparent,
+					AutoPlay = true,
+					Source = Source,
+					ShowsPlaybackControls = true,
+					KeepScreenOn = true
+				};
+				Content = this.Video;
+			}
+			// Both paths share one clipped frame sized from Width, Height and AspectRatio. Height
+			// is -1 unless it is set.
+			var frame2 = new AspectFrame
+			{
+				HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start,
+				Padding = 0,
+				Margin = 0,
+				HasShadow = false,
+				BackgroundColor = global::Xamarin.Forms.Color.Transparent,
+				BorderColor=global::Xamarin.Forms.Color.Transparent,
+				IsClippedToBounds=true,
+				Content = Content,
+				SetWidth = Width, SetHeight = Height, AspectRatio = AspectRatio,
+				CornerRadius = 0
+			};
+			frame2.Init();
+			return frame2;
+		}
+	}
+
+	/// <summary>
+	/// Stretches a view to fill the parent and lays an image on top of it.
+	/// </summary>
+	public class OverlayImage : RelativeLayout
+	{
+		public OverlayImage(View view, Image overlay)
+		{
+			this.Children.Add(view, Constraint.Constant(0), Constraint.Constant(0), Constraint.RelativeToParent((parent) => {
+				return parent.Width;
+				}), Constraint.RelativeToParent((parent) => {
+					return parent.Height;
+				}));
+			// An overlay with a width request is centred: a 300x200 parent and a 30x30 icon place
+			// it at 135,85. Otherwise it sits at the top left with no size constraints.
+			if (overlay.WidthRequest > 0)
+			{
+				this.Children.Add(overlay, 
+			                   Constraint.RelativeToParent((parent)=>
+			{
+				return parent.Width * 0.5 - overlay.WidthRequest / 2;
+			}), 
+			                   Constraint.RelativeToParent((parent) => {
+				return parent.Height * 0.5 - overlay.HeightRequest / 2;
+			}), Constraint.Constant(overlay.WidthRequest), Constraint.Constant(overlay.HeightRequest));
+			}
+			else
+			{
+				this.Children.Add(overlay,
+						   Constraint.Constant(0),
+						   Constraint.Constant(0),
+						           null,
+						           null);
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace NordaLix.Xamarin
+{
+    public interface IPlayPauseWebViewRenderer
+    {
+        void Pause();
+        void Resume();
+    }
+
+    
+}
