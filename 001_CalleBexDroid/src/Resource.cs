@@ -5,7 +5,6 @@
 namespace CalleBex.Droid {
 	
 	
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
 	public partial class Resource {
 		/// <summary>
 		/// Static constructor runs once, before first use of Resource, so IDs are current before

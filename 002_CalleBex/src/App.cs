@@ -1,5 +1,4 @@
 using Pritario;
-using NordaLix.Reflection;
 using NordaLix.Api.iTunes;
 using NordaLix.Api.Wordpress;
 using NordaLix.Xamarin;
@@ -9,7 +8,7 @@ using Api = NordaLix.Api;
 
 namespace CalleBex
 {
-    public class App : Xamarin.Forms.Application
+    public partial class App : Xamarin.Forms.Application
     {
         public App()
         {

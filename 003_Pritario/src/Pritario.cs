@@ -174,6 +174,7 @@ namespace Pritario
 
         public static string WEBSITE = "https://www.filmreviews.example";
         public static string DONATE = WEBSITE + "/donate#utm_source=app";
+        public static string RATINGS = WEBSITE + "/ratings";
         public static string ASSEMBLY = typeof(Pritario).GetTypeInfo().Assembly.GetName().Name;
         public static string IMAGEPREFIX = ASSEMBLY + ".Images.";
         /// <summary>
@@ -198,8 +199,8 @@ namespace Pritario
             NordaLix.NordaLix.Analytics = GOOGLE_ANALYTICS;
             NordaLix.NordaLix.Design.BarColor = barcolor;
             NordaLix.NordaLix.Design.BarTextColor = Color.White;
-            NordaLix.NordaLix.Design.CellBody = NordaLix.UI.Theme.Design.DESCRIPTION;
-            NordaLix.NordaLix.Design.PageBody = NordaLix.UI.Theme.Design.DESCRIPTION;
+            NordaLix.NordaLix.Design.CellDisplay |= NordaLix.UI.Theme.Design.SHOW_DESCRIPTION;
+            NordaLix.NordaLix.Design.PageDisplay |= NordaLix.UI.Theme.Design.SHOW_DESCRIPTION;
         }
 
         /// <summary>

@@ -71,14 +71,14 @@ namespace Pritario
 
             WrapComponent wrap = new WrapComponent(this, design)
             {
-                Image = icon,
-                Body = new ViewComponent(this, design, stack),
+                Image = icon.View,
+                Body = new ViewComponent(this, design, stack).View,
                 Height = height
             };
 
             return new CellComponent(this, design)
             {
-                Child = wrap,
+                Child = wrap.View,
                 Height = Height
             }.View;
         }

@@ -1,7 +1,6 @@
 using NordaLix;
 using NordaLix.UI;
 using NordaLix.Api;
-using NordaLix.HtmlBlock;
 using NordaLix.Utils;
 using NordaLix.Xamarin;
 using NordaLix.Api.Podcast;
@@ -14,7 +13,7 @@ using System.Collections.Generic;
 
 namespace Pritario
 {
-public class ReviewRenderer: SwipeHeaderRenderer
+public class ReviewRenderer: ViewSwipeHeaderRenderer
 {
 	public static Color HeaderColor = Color.FromHex("#EEEEEE");
 	public static Color RowColor = Color.FromHex("#333333");
@@ -110,7 +109,7 @@ public class ReviewRenderer: SwipeHeaderRenderer
 		// ACCEPT_DESC; unknown or missing values add nothing.
 		if(Pritario.ACCEPT_DESC.ContainsKey(acceptability))
 			stack.Children.Add(new Label{Text = Pritario.ACCEPT_DESC[acceptability]});
-		// On large screens the content grid sits beside the poster; GetSwipeViews adds it as a
+		// On large screens the content grid sits beside the poster; GetViews adds it as a
 		// separate view on small screens, so it appears exactly once.
 		if(PlatformUtilsInterface.IsLarge()) ContentTable(post, stack);
 
@@ -289,7 +288,7 @@ public class ReviewRenderer: SwipeHeaderRenderer
 			views.Add(view);
 		}
 	}
-	public override List<View> GetSwipeViews(Item item, Design design)
+	public override List<View> GetViews(Item item, Design design)
 	{
 		WordpressPost post = (WordpressPost) item;
 
@@ -320,6 +319,7 @@ public class ReviewRenderer: SwipeHeaderRenderer
 	public TextComponent CreateText(Design design, string title, string content)
 	{
 		return new TextComponent(this, design){
+			Parent = parent,
 			Title = title+":",
 			Body = HtmlUtils.DecodeHtml(content),
 			Hyperlink = true,
@@ -380,6 +380,7 @@ public class ReviewRenderer: SwipeHeaderRenderer
 					body += body.Substring(body.Length-1,1).Equals(".") ? "" : ".";
 
 				TextComponent component = new TextComponent(this, design){
+					Parent = parent,
 					Title = content.Substring(start+START.Length, end - (start+START.Length)).Trim(),
 					Body = body,
 					Hyperlink = true,
@@ -392,8 +393,10 @@ public class ReviewRenderer: SwipeHeaderRenderer
 		}
 		else AddView(design, stack, title, content);
 	}
+	Parent parent;
 	public override View GetContentView(Item item, Parent parent, Page page, Design design)
 	{
+		this.parent = parent;
 		StackLayout stack = new StackLayout
 		{
 			Orientation = StackOrientation.Vertical, Margin = design.CellMargin,

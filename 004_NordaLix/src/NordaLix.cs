@@ -12,6 +12,9 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
+using Page = Xamarin.Forms.Page;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace NordaLix {
     public static class NordaLix {

@@ -67,6 +67,8 @@ namespace NordaLix.Api
 			return await GetItems(page);
 		}
 
+		public abstract Task<object> GetItems(int page);
+
 		public virtual void SetItems(object items){
 			Raw = items;
 			Children = CreateChildren(items);

@@ -227,7 +227,9 @@ namespace NordaLix.UI
 			{
 				try
 				{
-					this.AddCells(next);
+					List<Item> more = next;
+					next = null;
+					this.AddCells(more);
 					next = await Item.GetNextChildren();
                 }
                 catch (Exception ex)

@@ -1,6 +1,4 @@
 using static NordaLix.NordaLix;
-using static NordaLix.Utils.RendererUtils;
-using NordaLix.Json;
 using NordaLix.Xamarin;
 using Newtonsoft.Json.Linq;
 using NordaLix.Utils;

@@ -1,5 +1,4 @@
 using static NordaLix.NordaLix;
-using static NordaLix.Utils.RendererUtils;
 using NordaLix.Xamarin;
 using NordaLix.Utils;
 using System;
@@ -9,7 +8,6 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using NordaLix.Api;
 using NordaLix.UI.Theme;
-using NordaLix.Json;
 using static Newtonsoft.Json.JsonConvert;
 using Newtonsoft.Json.Linq;
 

@@ -6,7 +6,6 @@ using NordaLix.Api;
 using NordaLix.Xamarin;
 using NordaLix.Utils;
 using NordaLix.Api.YouTube;
-using NordaLix.Api.Vimeo;
 
 namespace NordaLix.UI
 {
@@ -62,7 +61,7 @@ namespace NordaLix.UI
 		/// Loads optional data first because stream and file URLs may only be known after it. The
 		/// stream URL is preferred; if both are null the source is left unchanged.
 		/// </summary>
-		public async Task<bool> SetSource(NordaLix.Api.Item item)
+		public async Task<bool> SetSource(global::NordaLix.Api.Item item)
         {
 			await item.LoadOptional();
 
@@ -83,7 +82,7 @@ namespace NordaLix.UI
 			// Video items with raw data get a player at 16:9 filling the width.
 			if(item.IsSingle && item.HasRaw)
             {
-				if(item is YouTubeVideo || item is VimeoVideo)
+				if(item is YouTubeVideo)
                 {
 					Video = new VideoComponent(this, design)
 					{
@@ -163,7 +162,7 @@ namespace NordaLix.UI
                 {
 					Label title = new Label()
 					{
-						Text = NordaLix.UI.TextComponent.GetTitle(item.Title, design),
+						Text = global::NordaLix.UI.TextComponent.GetTitle(item.Title, design),
 						TextColor = design.TitleColor,
 						Font = design.TitleFont,
 						FontFamily = design.TitleFontFamily,
@@ -283,9 +282,9 @@ namespace NordaLix.UI
 
 				// The finished stack is wrapped as a component, then in a wrap and a cell, to get
 				// standard cell styling.
-				NordaLix.UI.CellComponent cellComponent = new NordaLix.UI.CellComponent(this, design)
+				global::NordaLix.UI.CellComponent cellComponent = new global::NordaLix.UI.CellComponent(this, design)
 				{
-					Child = new NordaLix.UI.WrapComponent(this, design)
+					Child = new global::NordaLix.UI.WrapComponent(this, design)
                     {
 						Body = new ViewComponent(this, design, stack).View,
                     }.View

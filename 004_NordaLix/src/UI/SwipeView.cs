@@ -64,7 +64,7 @@ namespace NordaLix.UI
     public class BindableContentView : ContentView
     {
         public static readonly BindableProperty ViewProperty =
-            BindableProperty.Create(nameof(View), typeof(View), typeof(View), default(View), BindingMode.OneWay, null, null);
+            BindableProperty.Create(nameof(View), typeof(View), typeof(BindableContentView), default(View), BindingMode.OneWay, null, (b, o, n) => ((BindableContentView)b).Content = (View)n);
 
         public View View
         {

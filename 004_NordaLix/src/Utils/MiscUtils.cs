@@ -49,6 +49,23 @@ namespace NordaLix.Utils
                 Console.WriteLine(line.Key + ": " + line.Value);
             }
         }
+
+        /// <summary>
+        /// The first key whose value equals value, or null when none does.
+        /// </summary>
+        public static string ByValue(this Dictionary<string, string> dictionary, string value)
+        {
+            foreach (KeyValuePair<string, string> pair in dictionary)
+            {
+                if (pair.Value == value) return pair.Key;
+            }
+            return null;
+        }
+
+        public static List<string> KeysToList(this Dictionary<string, string> dictionary)
+        {
+            return new List<string>(dictionary.Keys);
+        }
         
     }
 }

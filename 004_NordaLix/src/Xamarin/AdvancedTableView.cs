@@ -2,6 +2,8 @@ using System;
 using Refractored.XamForms.PullToRefresh;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using TabbedPage = Xamarin.Forms.TabbedPage;
+using ViewCell = Xamarin.Forms.ViewCell;
 
 namespace NordaLix.Xamarin
 {
@@ -120,7 +122,7 @@ namespace NordaLix.Xamarin
     {
         public AdvancedTabbedPage()
         {
-            On<PlatformConfiguration.Android>().SetToolbarPlacement(ToolbarPlacement.Bottom);
+            On<global::Xamarin.Forms.PlatformConfiguration.Android>().SetToolbarPlacement(ToolbarPlacement.Bottom);
         }
     }
 }

@@ -5,9 +5,7 @@ using Android.Widget;
 using System;
 
 using NordaLix.UI;
-using NordaLix.Data;
 using NordaLix.Utils;
-using NordaLix.Resources;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -16,7 +14,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Platform.Android;
 
-using Attribute = NordaLix.UI.Attribute;
 
 using Android.Graphics;
 using Android.Content.Res;

@@ -1,4 +1,3 @@
-using NordaLix.Model;
 using NordaLix.UI.Theme;
 using System;
 using System.Collections.Generic;

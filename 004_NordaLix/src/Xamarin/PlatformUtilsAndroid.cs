@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using NordaLix;
-using NordaLix.Data;
 using NordaLix.Utils;
 
 using Xamarin.Essentials;

@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-using NordaLix.Data;
 using NordaLix.UI;
 using NordaLix.Utils;
 

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using NordaLix.UI;
-using NordaLix.Data;
 using NordaLix.Utils;
 
 namespace NordaLix.Api.Android

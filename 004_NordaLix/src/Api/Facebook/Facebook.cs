@@ -1,4 +1,3 @@
-using NordaLix.Data;
 using NordaLix.UI;
 using NordaLix.Utils;
 

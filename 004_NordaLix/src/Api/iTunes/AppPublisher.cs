@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using NordaLix.UI;
-using NordaLix.Data;
 using NordaLix.Utils;
 using NordaLix.Xamarin;
 

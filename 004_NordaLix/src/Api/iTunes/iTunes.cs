@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using NordaLix.Exceptions;
 using NordaLix.Utils;
 using System;
 using System.Collections.Generic;

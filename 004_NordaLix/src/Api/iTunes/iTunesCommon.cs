@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 
 using NordaLix.Utils;
 using NordaLix.UI;
-using NordaLix.Data;
 
 using Xamarin.Essentials;
 

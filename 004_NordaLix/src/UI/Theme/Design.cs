@@ -85,7 +85,7 @@ namespace NordaLix.UI.Theme
 
         {
             // Any value other than -1 is passed on as the mask itself, ignoring the design.
-            return MathUtils.CheckBit(value == FROMDESIGN ? design : value, bit);
+            return Utils.MathUtils.CheckBit(value == FROMDESIGN ? design : value, bit);
         }
         public int Hyperlink { get; set; } = YES;
         public int TitleCase { get; set; } = DEFAULT;

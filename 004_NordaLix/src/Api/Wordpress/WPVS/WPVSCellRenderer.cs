@@ -4,7 +4,6 @@ using NordaLix.Utils;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.Widget;
 using NordaLix.Api.Wordpress;
 
 namespace NordaLix.Api.Wordpress.WPVS

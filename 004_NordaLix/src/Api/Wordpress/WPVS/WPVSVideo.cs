@@ -48,7 +48,7 @@ namespace NordaLix.Api.Wordpress.WPVS
                 var id = JsonUtils.GetString(vimeo, "id");
                 if (!StringUtils.Blank(id))
                 {
-                    return Vimeo.Vimeo.EMBED + id;
+                    return "https://player.vimeo.com/video/" + id;
                 }
             }
 
