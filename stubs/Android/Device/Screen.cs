@@ -649,7 +649,9 @@ namespace AndroidDevice
 		{
 			if (drawer == null)
 				Console.WriteLine ("menu: this screen has no menu");
-			else if (!Split (drawer))
+			else if (Split (drawer))
+				Console.WriteLine ("menu: shown beside the page");
+			else
 				drawer.IsPresented = true;
 		}
 

@@ -1,4 +1,5 @@
 // Stand-in for Mono.Android: Android.Webkit.WebView; it loads nothing, it keeps the address (Url) or page (Data) it was given so a device can show it.
+using System;
 using Android.Content;
 
 namespace Android.Webkit
@@ -47,10 +48,12 @@ namespace Android.Webkit
 
 		public virtual void OnPause ()
 		{
+			Console.WriteLine ("pause: " + Url);
 		}
 
 		public virtual void OnResume ()
 		{
+			Console.WriteLine ("resume: " + Url);
 		}
 	}
 }
