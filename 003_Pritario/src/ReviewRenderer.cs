@@ -357,7 +357,7 @@ public class ReviewRenderer: ViewSwipeHeaderRenderer
 			bool done = false;
 
 			// Each pass emits one heading and the body up to the next START marker; the last body
-			// runs to one character before the end of the text.
+			// runs to the end of the text.
 			while(!done)
 			{
 				int start = content.IndexOf(START, begin);
@@ -366,7 +366,7 @@ public class ReviewRenderer: ViewSwipeHeaderRenderer
 				if(end1 >= 0) begin = end1;
 				else
 				{
-					end1 = content.Length-1;
+					end1 = content.Length;
 					done = true;
 				}
 
