@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -10,11 +9,6 @@ namespace CalleBex.Tests
     /// </summary>
     public class JobTests
     {
-        static string[] Titles(string screen, params string[] titles)
-        {
-            return titles.Where(t => screen.Contains("      " + t + "\n") || screen.Contains("       " + t + "\n")).ToArray();
-        }
-
         [Fact]
         public void LatestLoadsNewestFirstAndPagesOnceToTheEnd()
         {
@@ -80,8 +74,10 @@ namespace CalleBex.Tests
             AppFixture.Run("tab 2");
             Assert.Contains("search bar:", AppFixture.Run("tool 1"));
             string storm = AppFixture.Run("search storm");
-            Assert.Equal(new[] { "The Storm Beyond the Hills", "Storm Season", "Eye of the Storm" }, Titles(storm, "The Storm Beyond the Hills", "Storm Season", "Eye of the Storm"));
+            Assert.Contains("The Storm Beyond the Hills", storm);
+            Assert.True(storm.IndexOf("The Storm Beyond the Hills") < storm.IndexOf("Storm Season"));
             Assert.True(storm.IndexOf("Storm Season") < storm.IndexOf("Eye of the Storm"));
+            Assert.DoesNotContain("Midnight Harbor", storm);
             string one = AppFixture.Run("search lighthouse");
             Assert.Contains("The Lighthouse Keeper", one);
             Assert.DoesNotContain("Storm Season", one);

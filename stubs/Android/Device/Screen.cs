@@ -305,19 +305,6 @@ namespace AndroidDevice
 					searchBars.Add (search);
 					lines.Add ("search bar: " + (string.IsNullOrEmpty (search.Text) ? "(" + search.Placeholder + ")" : search.Text) + "  (`search TEXT`)");
 					break;
-				case Entry entry:
-					lines.Add ("entry: " + (string.IsNullOrEmpty (entry.Text) ? "(" + entry.Placeholder + ")" : (entry.IsPassword ? "***" : entry.Text)));
-					break;
-				case Editor editor:
-					lines.Add ("editor: " + (string.IsNullOrEmpty (editor.Text) ? "(" + editor.Placeholder + ")" : editor.Text));
-					break;
-				case Switch toggle:
-					lines.Add ("switch: " + (toggle.IsToggled ? "on" : "off"));
-					break;
-				case ActivityIndicator indicator:
-					if (indicator.IsRunning)
-						lines.Add ("(loading)");
-					break;
 				case TableView table:
 					TableLines (table, lines);
 					break;
@@ -431,10 +418,6 @@ namespace AndroidDevice
 				lines.AddRange (Wrap (textCell.Text));
 				lines.AddRange (Wrap (textCell.Detail));
 			}
-			else if (cell is SwitchCell switchCell)
-				lines.Add (switchCell.Text + ": " + (switchCell.On ? "on" : "off"));
-			else if (cell is EntryCell entryCell)
-				lines.Add (entryCell.Label + ": " + entryCell.Text);
 			else
 				lines.Add ("(" + cell.GetType ().Name + ")");
 			return lines;
@@ -525,8 +508,6 @@ namespace AndroidDevice
 					return uri.Uri != null ? uri.Uri.ToString () : "(no address)";
 				case StreamImageSource stream:
 					return "resource " + (FindString (stream.Stream?.Target, 0) ?? "stream") + (Opens (stream) ? "" : " (missing)");
-				case FontImageSource font:
-					return "glyph " + font.Glyph;
 				default:
 					return source.GetType ().Name;
 			}

@@ -8,7 +8,6 @@ namespace NordaLix.Api.YouTube
 		public YouTubeVideo(string video) : base(YouTube.GetId(video), YouTube.YOUTUBE, YouTube.VIDEO)
 		{
 			EmbedUrl = YouTube.GetVideoEmbed(Id);
-			Link = "https://www.youtube.com/watch?v=" + Id;
 		}
 	}
 }
