@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using Android.App;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -93,6 +94,11 @@ namespace AndroidDevice
 				output = new StepWriter ();
 				Console.SetOut (output);
 				HttpWatch.Install ();
+				// Waits (the device's, a test runner's) hold pool threads. With the few threads a
+				// small machine starts with, the app's requests would queue for a new one while the
+				// device already counts the app as settled.
+				ThreadPool.GetMinThreads (out int workers, out int ports);
+				ThreadPool.SetMinThreads (Math.Max (workers, 32), ports);
 				Loop = new MainLoop { Crashed = Report };
 				try
 				{
