@@ -1,4 +1,4 @@
-// Stand-in for the film-review WordPress site and the app-list API: serves data/posts.json and data/apps.json on 127.0.0.1.
+// Stand-in for the film-review WordPress site and the app-list API: serves the posts of data/posts.json and the publisher's apps of data/apps.json on 127.0.0.1.
 using System;
 using System.IO;
 using System.Linq;
@@ -10,8 +10,6 @@ using Newtonsoft.Json.Linq;
 
 public static class Program
 {
-    static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII=");
-
     public static void Main(string[] args)
     {
         string port = args.Length > 0 ? args[0] : "5080";
@@ -40,7 +38,6 @@ public static class Program
             var res = ctx.Response;
             string path = Regex.Replace(ctx.Request.Url.AbsolutePath, "/+", "/").TrimEnd('/');
             int status = 200;
-            string type = "application/json; charset=UTF-8";
             string body;
             try
             {
@@ -61,8 +58,6 @@ public static class Program
                     int perPage = q["per_page"] != null ? int.Parse(q["per_page"]) : 10;
                     int page = q["page"] != null ? int.Parse(q["page"]) : 1;
                     int pages = (list.Count + perPage - 1) / perPage;
-                    res.Headers["X-WP-Total"] = list.Count.ToString();
-                    res.Headers["X-WP-TotalPages"] = pages.ToString();
                     if (page > pages && list.Count > 0)
                     {
                         status = 400;
@@ -78,32 +73,12 @@ public static class Program
                 else if (path == "/api" && q["_method"] == "getAndroidApps")
                 {
                     var mine = apps.Where(a => q["publisher"] == null || (string)a["publisher_id"] == q["publisher"]);
-                    if (q["app"] != null)
-                    {
-                        // AndroidApp loads one app by id and reads the whole answer as that app.
-                        JToken app = mine.FirstOrDefault(a => (string)a["id"] == q["app"]);
-                        status = app == null ? 404 : 200;
-                        body = app == null ? "{\"error\":\"no such app\"}" : app.ToString(Formatting.None);
-                    }
-                    else
-                    {
-                        body = new JObject { ["results"] = new JArray(mine) }.ToString(Formatting.None);
-                    }
-                }
-                else if (path.EndsWith(".png"))
-                {
-                    Send(res, 200, "image/png", Png);
-                    continue;
+                    body = new JObject { ["results"] = new JArray(mine) }.ToString(Formatting.None);
                 }
                 else
                 {
-                    // A post's link page: a small page with its title and content.
-                    JObject post = posts.FirstOrDefault(p => ((string)p["link"]).TrimEnd('/') == site + path);
-                    type = "text/html; charset=UTF-8";
-                    status = post == null ? 404 : 200;
-                    body = post == null ? "<html><body><h1>Not Found</h1></body></html>"
-                        : "<html><head><title>" + post["title"]["rendered"] + "</title></head><body><h1>" + post["title"]["rendered"]
-                          + "</h1>" + post["content"]["rendered"] + "</body></html>";
+                    status = 404;
+                    body = new JObject { ["code"] = "rest_no_route", ["message"] = "No route was found matching the URL.", ["data"] = new JObject { ["status"] = 404 } }.ToString(Formatting.None);
                 }
             }
             catch (Exception e)
@@ -111,7 +86,7 @@ public static class Program
                 status = 400;
                 body = new JObject { ["code"] = "rest_invalid_param", ["message"] = e.Message, ["data"] = new JObject { ["status"] = 400 } }.ToString(Formatting.None);
             }
-            Send(res, status, type, Encoding.UTF8.GetBytes(body));
+            Send(res, status, Encoding.UTF8.GetBytes(body));
         }
     }
 
@@ -120,10 +95,10 @@ public static class Program
         return ((string)field["rendered"]).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
     }
 
-    static void Send(HttpListenerResponse res, int status, string type, byte[] bytes)
+    static void Send(HttpListenerResponse res, int status, byte[] bytes)
     {
         res.StatusCode = status;
-        res.ContentType = type;
+        res.ContentType = "application/json; charset=UTF-8";
         res.ContentLength64 = bytes.Length;
         res.OutputStream.Write(bytes, 0, bytes.Length);
         res.Close();

@@ -1,4 +1,8 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Xunit;
 
 namespace CalleBex.Tests
@@ -41,12 +45,30 @@ namespace CalleBex.Tests
             Assert.Contains("Watch The Storm Beyond the Hills:", review);
             Assert.Contains("What You Need To Know:", review);
             Assert.Contains("Violence:", review);
+            var violence = Regex.Matches(review, "frame: (#[0-9A-F]+)").Select(m => m.Groups[1].Value).Skip(4).Take(4);
+            Assert.Equal(new[] { "#FFA9A9A9", "#FFC0392B", "#FFA9A9A9", "#FFA9A9A9" }, violence);
             Assert.Contains("More Detail:", review);
 
             string rental = Regex.Match(review, @"\[(\d+)\] image button: resource BelviLix.Images.rentals.fandangosquare.png").Groups[1].Value;
             Assert.StartsWith("open: ", AppFixture.Run("tap " + rental));
             string link = Regex.Match(review, @"\[(\d+)\] link: .* -> https://www.filmreviews.example/showtimes").Groups[1].Value;
             Assert.StartsWith("open: https://www.filmreviews.example/showtimes", AppFixture.Run("tap " + link));
+        }
+
+        [Fact]
+        public void StreamingListsProvidersAndEachOnlyItsPosts()
+        {
+            AppFixture.Start();
+            string providers = AppFixture.Run("tab 3");
+            foreach (string provider in new[] { "Disney+", "Netflix", "Prime", "Hulu", "HBO Max", "Paramount+", "Apple TV+" })
+                Assert.Contains(provider, providers);
+            Assert.DoesNotContain("[8] ", providers);
+
+            string netflix = AppFixture.Run("tap 2");
+            Assert.Contains("== Netflix ==", netflix);
+            Assert.True(netflix.IndexOf("Storm Season") < netflix.IndexOf("The Quiet Year"));
+            Assert.DoesNotContain("[3] ", netflix);
+            Assert.Contains("== Storm Season ==", AppFixture.Run("tap 1"));
         }
 
         [Fact]
@@ -97,6 +119,9 @@ namespace CalleBex.Tests
             Assert.DoesNotContain("Logout", about);
             Assert.Contains("More Apps From Pritario®:", about);
             Assert.Contains("Pritario Podcast", about);
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            string version = (string)XDocument.Load(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml")).Root.Attribute(android + "versionName");
+            Assert.Contains("Version: " + version + Environment.NewLine, about);
 
             string ratings = Regex.Match(about, @"\[(\d+)\] button: Ratings").Groups[1].Value;
             Assert.Contains("open: https://www.filmreviews.example/ratings", AppFixture.Run("tap " + ratings));

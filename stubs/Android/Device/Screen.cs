@@ -311,6 +311,9 @@ namespace AndroidDevice
 				case CarouselView carousel:
 					CarouselLines (carousel, lines);
 					break;
+				case Frame frame when frame.Content == null:
+					lines.Add ("frame: " + frame.BackgroundColor.ToHex ());
+					break;
 				default:
 					if (element is ScrollView scroll)
 						scrollViews.Add (scroll);
@@ -742,9 +745,8 @@ namespace AndroidDevice
 			if (isRefreshing != null)
 				((IElementController) layout).SetValueFromRenderer (isRefreshing, true);
 			var command = type.GetProperty ("RefreshCommand")?.GetValue (layout) as ICommand;
-			object parameter = type.GetProperty ("RefreshCommandParameter")?.GetValue (layout);
-			if (command != null && command.CanExecute (parameter))
-				command.Execute (parameter);
+			if (command != null && command.CanExecute (null))
+				command.Execute (null);
 			Console.WriteLine ("refresh: pulled");
 		}
 	}

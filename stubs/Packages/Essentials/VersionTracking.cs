@@ -1,5 +1,7 @@
-// Stand-in for Xamarin.Essentials: VersionTracking.CurrentVersion, the running program's own version.
-using System.Reflection;
+// Stand-in for Xamarin.Essentials: VersionTracking.CurrentVersion, the app's android:versionName, read from the AndroidManifest.xml copied beside the program.
+using System;
+using System.IO;
+using System.Xml.Linq;
 
 namespace Xamarin.Essentials
 {
@@ -9,16 +11,9 @@ namespace Xamarin.Essentials
 		{
 			get
 			{
-				Assembly program = Assembly.GetEntryAssembly ();
+				XNamespace android = "http://schemas.android.com/apk/res/android";
 
-				if (program == null)
-				{
-					return null;
-				}
-
-				var informational = program.GetCustomAttribute<AssemblyInformationalVersionAttribute> ();
-
-				return informational != null ? informational.InformationalVersion : program.GetName ().Version.ToString ();
+				return (string) XDocument.Load (Path.Combine (AppContext.BaseDirectory, "AndroidManifest.xml")).Root.Attribute (android + "versionName");
 			}
 		}
 	}

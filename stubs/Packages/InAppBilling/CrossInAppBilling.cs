@@ -3,9 +3,6 @@ namespace Plugin.InAppBilling
 {
 	public static class CrossInAppBilling
 	{
-		/// <summary>
-		/// The program never sets this; only a test's own call may put another store in its place.
-		/// </summary>
-		public static IInAppBilling Current { get; set; } = new UnpaidInAppBilling ();
+		public static IInAppBilling Current { get; } = new UnpaidInAppBilling ();
 	}
 }

@@ -3,8 +3,6 @@ namespace Android.Views
 {
 	public enum MotionEventActions
 	{
-		Down = 0,
-		Up = 1,
 		Move = 2
 	}
 

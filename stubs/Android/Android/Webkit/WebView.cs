@@ -22,8 +22,6 @@ namespace Android.Webkit
 		/// </summary>
 		public string Data { get; private set; }
 
-		public WebViewClient WebViewClient { get; private set; }
-
 		public virtual WebSettings Settings
 		{
 			get { return settings; }
@@ -43,7 +41,6 @@ namespace Android.Webkit
 
 		public virtual void SetWebViewClient (WebViewClient client)
 		{
-			WebViewClient = client;
 		}
 
 		public virtual void OnPause ()
