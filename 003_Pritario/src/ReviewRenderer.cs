@@ -353,6 +353,8 @@ public class ReviewRenderer: ViewSwipeHeaderRenderer
 					if(replaced) break;
 				}
 			}
+			// Text before the first heading gets a section of its own, with no heading.
+			if(!content.TrimStart().StartsWith(START)) content = START+END+content;
 			int begin = 0;
 			bool done = false;
 

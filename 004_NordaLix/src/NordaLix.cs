@@ -420,7 +420,7 @@ namespace NordaLix {
                     };
                 }
                 if(lower.StartsWith("file:///")) {
-                    return ImageSource.FromFile(url.Substring("file:///".Length));
+                    return ImageSource.FromFile(url.Substring("file://".Length));
                 }
                 if(url.Contains("://")) {
                     string prefix = url.Substring(0, url.IndexOf("://"));
@@ -450,7 +450,7 @@ namespace NordaLix {
                 string prefix = url.Substring(0, url.IndexOf("://"));
                 if(ImageLoaders.ContainsKey(prefix)) {
                     string newUrl = await ImageLoaders[prefix].LoadImage(url);
-                    CachedImages.Add(url, newUrl);
+                    CachedImages[url] = newUrl;
                     return newUrl;
                 }
             }

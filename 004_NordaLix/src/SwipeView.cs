@@ -21,7 +21,7 @@ namespace NordaLix
             System.Console.WriteLine(item.GetType());
             // Each item is already a View from the constructor's list, so the template wraps that
             // same instance rather than building new content.
-            return new DataTemplate(() => new ViewCell { View = (View)item });
+            return new DataTemplate(() => new ContentView { Content = (View)item });
         }
     }
 }

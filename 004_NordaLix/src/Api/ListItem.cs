@@ -54,11 +54,11 @@ namespace NordaLix.Api
 		}
 
 		/// <summary>
-		/// A full load resets LastPage and fetches page 1, but leaves Page at whatever value paging
-		/// reached.
+		/// A full load resets LastPage and Page, and fetches page 1.
 		/// </summary>
 		public override async Task<bool> LoadDataImplementation(){
 			LastPage = false;
+			Page = 1;
 			SetItems(await GetPage(1));
 			return true;
 		}

@@ -102,7 +102,7 @@ namespace NordaLix.UI
                 if (this.IsFullScreenView)
                 {
                     await (this.Parent != null ? this.Parent : this.Navigation).PopModalAsync();
-                    IsFullScreen = false;
+                    InitialCarousel.IsFullScreen = false;
                 }
                 else
                 {

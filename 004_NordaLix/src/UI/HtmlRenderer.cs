@@ -14,7 +14,7 @@ namespace NordaLix.UI
 			// no-zoom viewport and full-width images.
 			return Header + "<style>" + Style + "</style>";
 		}
-		public string Style { get; set; } = "* { font-style: sans-serif !important; } img { width: 100% !important; } ";
+		public string Style { get; set; } = "* { font-family: sans-serif !important; } img { width: 100% !important; } ";
 		public string Header { get; set; } = "<meta name=\"viewport\" content=\"width=device-width, user-scalable=no\" />";
 		public override long CanRender(Item item, long index)
 		{
@@ -31,8 +31,8 @@ namespace NordaLix.UI
 			// The header is placed before an existing </head>, or in a new head ahead of <body>.
 			// Otherwise the whole content is wrapped in html and head, and content with no body
 			// tag also gets a body.
-			if (low.Contains("</head>")) value = value.Replace("</head>",GetHeader() + "</head>");
-			else if (low.Contains("<body>")) value = value.Replace("<body>","<head>" + GetHeader() + "</head><body>");
+			if (low.Contains("</head>")) value = value.Insert(low.IndexOf("</head>"), GetHeader());
+			else if (low.Contains("<body>")) value = value.Insert(low.IndexOf("<body>"), "<head>" + GetHeader() + "</head>");
 			else if(low.Contains("<body")) value = "<html><head>" + GetHeader() + "</head>" + value + "</html>";
 			else value = "<html><head>" + GetHeader() + "</head><body>" + value + "</body></html>";
 			HtmlWebViewSource source = new HtmlWebViewSource

@@ -79,6 +79,7 @@ namespace NordaLix.UI
 						TextColor = Design.SearchTextColor,
 						IsVisible = ShowSearch
 					};
+					SearchBar = searchbar;
 					searchbar.SearchCommand = new Command(async () =>
 					{
 						Search(searchbar.Text);
@@ -214,8 +215,9 @@ namespace NordaLix.UI
 		public async Task AddCells(Item item)
 		{
 			// Shows the current children and prefetches the following page into next for
-			// InfiniteScroll.
+			// InfiniteScroll; a page prefetched before is dropped first.
 			this.AddCells(item.Children);
+			next = null;
 			next = await item.GetNextChildren();
 		}
 		public List<Item> next;
@@ -293,6 +295,7 @@ namespace NordaLix.UI
         {
             // Replaces Cells with a new stack appended at the end of Wrapper, so cells stay below
             // headers.
+            Count = 0;
             if (Cells != null && this.Wrapper.Children.Contains(Cells))
             {
                 this.Wrapper.Children.Remove(Cells);
@@ -302,6 +305,7 @@ namespace NordaLix.UI
 
 		public override void AddCells(List<Item> children)
 		{           
+			if (this.Cells == null) CreateCells();
 			IList<Cell> cells = this.RenderCells(children);
 			foreach (ItemCell cell in cells)
 			{

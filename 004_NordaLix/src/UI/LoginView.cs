@@ -362,7 +362,6 @@ namespace NordaLix.UI
 
 				if (NordaLix.User != null)
 				{
-					await Start();
 					return true;
 				}
 				else
@@ -443,7 +442,6 @@ namespace NordaLix.UI
 
 				if (NordaLix.User != null) 
 				{
-					await Start();
 					return true;
 				}
 				else Error.Text = "Could not signup.";

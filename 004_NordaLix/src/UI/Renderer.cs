@@ -189,9 +189,9 @@ namespace NordaLix.UI
                 if (Hyperlink) bodylabel.HtmlText = Body;
                 else bodylabel.Text = Body;
                 SetLines(BodyLines, bodylabel);
-                // The height is sized from the title font, not the body font. For example, 2 lines
-                // at 14pt, 1.4 and a line height of 1 give 39.2.
-                if (BodyLines > 0) bodylabel.HeightRequest = BodyLines * TitleFont.FontSize * DEFAULTLINEHEIGHT * Design.LineHeight;
+                // The height is sized from the body font. For example, 2 lines at 14pt, 1.4 and a
+                // line height of 1 give 39.2.
+                if (BodyLines > 0) bodylabel.HeightRequest = BodyLines * BodyFont.FontSize * DEFAULTLINEHEIGHT * Design.LineHeight;
                 body = bodylabel;
             }
             var sl = new global::Xamarin.Forms.StackLayout();

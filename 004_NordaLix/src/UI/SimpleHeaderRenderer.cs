@@ -63,15 +63,16 @@ namespace NordaLix.UI
 		/// </summary>
 		public async Task<bool> SetSource(global::NordaLix.Api.Item item)
         {
+			VideoComponent video = Video;
 			await item.LoadOptional();
 
 			if (item.StreamUrl != null)
 			{
-				Video.Source = new System.Uri( item.StreamUrl );
+				video.Source = new System.Uri( item.StreamUrl );
 			}
 			else if (item.FileUrl != null)
 			{
-				Video .Source = new System.Uri(item.FileUrl);
+				video.Source = new System.Uri(item.FileUrl);
 			}
 
 			return true;
@@ -171,9 +172,8 @@ namespace NordaLix.UI
 					stack.Children.Add(title);
 				}
 
-				// The owner/date row is created when either cell flag is set, though each part is
-				// then checked with page flags, so the row can be empty.
-				if(design.CheckCell(Display, 4) || design.CheckCell(Display, 8))
+				// The owner/date row is created when either page flag is set.
+				if(design.CheckPage(Display, 4) || design.CheckPage(Display, 8))
 				{
 					StackLayout stack2 = new StackLayout()
 					{

@@ -20,7 +20,7 @@ namespace NordaLix.Utils
         {
             // Strings match by ordinary equality and other values go through MathUtils.Equal, so a
             // JSON 3 equals an int 3 or a 3.0.
-            return (token.GetType() == typeof(JValue) && ((JValue)token).Value.GetType() == typeof(string) && ((JValue)token).Value.Equals(value)) || (((JValue)token).Value.GetType() != typeof(string) && MathUtils.Equal(((JValue)token).Value, value));
+            return token.GetType() == typeof(JValue) && ((JValue)token).Value != null && ((((JValue)token).Value.GetType() == typeof(string) && ((JValue)token).Value.Equals(value)) || (((JValue)token).Value.GetType() != typeof(string) && MathUtils.Equal(((JValue)token).Value, value)));
         }
         
         public static bool Contains(JArray array, object value)

@@ -133,8 +133,8 @@ namespace NordaLix.Xamarin
 
 				if ( listView != null )
 				{
-					// Resets the native scroll position to the top-left.
-					Control.ScrollTo (0, 0);  
+					// Moves the native list back to its first row.
+					Control.SetSelection (0);
 				}
 			}
 		}

@@ -42,7 +42,8 @@ namespace NordaLix.Xamarin
 				if ( Control != null && Element != null && Element.GetType () == typeof(AdvancedWebView) )
 				{
 					InvalidateScrollState ();
-					TransparentBackround ();
+					if ( ((AdvancedWebView) Element).TransparentBackround )
+						TransparentBackround ();
 				}
 			}
 
@@ -97,12 +98,14 @@ namespace NordaLix.Xamarin
 			{
 				Control.VerticalScrollBarEnabled = false;
 				Control.HorizontalScrollBarEnabled = false;
+				Control.Touch -= HandleScrollTouch;
 				Control.Touch += HandleScrollTouch;
 			}
 			else
 			{
 				// The horizontal scroll bar is hidden in both modes.
 				Control.HorizontalScrollBarEnabled = false;
+				Control.Touch -= HandleScrollTouch;
 			}
 		}
 

@@ -30,6 +30,7 @@ namespace NordaLix.Xamarin
             {
                 var intent = new Android.Content.Intent(Android.Content.Intent.ActionCall);
                 intent.SetData(Android.Net.Uri.Parse(TEL + number));
+                intent.AddFlags(Android.Content.ActivityFlags.NewTask);
 
                 if (IsIntentAvailable(context, intent))
                 {
@@ -74,8 +75,8 @@ namespace NordaLix.Xamarin
 		}
 
         /// <summary>
-        /// Saved when hiding so showing can restore it. Showing before any hide writes the enum
-        /// default, zero.
+        /// Saved, less Fullscreen, when hiding so showing can restore it. Showing before any hide
+        /// writes the enum default, zero.
         /// </summary>
         private Android.Views.WindowManagerFlags originalFlags;
 
@@ -93,7 +94,7 @@ namespace NordaLix.Xamarin
             {
                 var activity = (Android.App.Activity) Forms.Context;
                 var attributes = activity.Window.Attributes;
-                originalFlags = attributes.Flags;
+                originalFlags = attributes.Flags & ~Android.Views.WindowManagerFlags.Fullscreen;
                 attributes.Flags |= Android.Views.WindowManagerFlags.Fullscreen;
                 activity.Window.Attributes = attributes;
             }

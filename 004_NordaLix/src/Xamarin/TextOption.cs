@@ -32,7 +32,7 @@ namespace NordaLix.Xamarin
 
         protected override void Completed(object sender, EventArgs e)
         {
-            Settings.Set(Id, Trim ? TextArea.Editor.Text.Trim() : TextArea.Editor.Text);
+            Settings.Set(Id, Trim ? TextArea.Editor.Text?.Trim() : TextArea.Editor.Text);
         }
     }
 }

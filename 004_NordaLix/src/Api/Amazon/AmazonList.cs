@@ -103,7 +103,7 @@ namespace NordaLix.Api.Amazon
             JArray array = json.GetObject("SearchResult").GetArray("Items");
 
             foreach (JObject jo in array)
-                children.Add(new AmazonItem(jo));
+                children.Add(new AmazonItem(jo, Site));
 
             return children;
         }

@@ -57,7 +57,7 @@ namespace NordaLix.Api.Android
 			{
 				// Fetches one app by id. The whole response object is parsed as that app.
 				string url = Android.Url + "&app=" + Id;  
-				HttpClient client = new HttpClient();
+				using HttpClient client = new HttpClient();
 				string result = await client.GetStringAsync (url);
 
 				JObject json = (JObject)JsonConvert.DeserializeObject (result);

@@ -48,7 +48,7 @@ namespace NordaLix.Api.Android
 				// The publisher id is escaped, and the parent app is sent only when set. The apps
 				// are read from the response's "results" array.
 				string url = Android.Url + "&publisher=" + Uri.EscapeDataString (Id) + (StringUtils.Blank (ParentApp) ? "" : "&parent=" + ParentApp);  
-				HttpClient client = new HttpClient();
+				using HttpClient client = new HttpClient();
 				string result = await client.GetStringAsync (url);
 
 				JObject json = (JObject)JsonConvert.DeserializeObject (result);

@@ -81,9 +81,9 @@ namespace NordaLix.Api.Podcast
             var chan = xml.SelectSingleNode("rss/channel");
             Title = chan.SelectSingleNode("title").InnerText;
             Image = chan.SelectSingleNode("image/url").InnerText;
-            // Body receives the channel link and Link receives the description.
-            Body = chan.SelectSingleNode("link").InnerText;
-            Link = chan.SelectSingleNode("description").InnerText;
+            // Body receives the description and Link receives the channel link.
+            Body = chan.SelectSingleNode("description").InnerText;
+            Link = chan.SelectSingleNode("link").InnerText;
             var nodes = chan.SelectNodes("item");
             // Tracks are appended to the children, so calling SetXML twice on one instance adds
             // the episodes again.
@@ -107,8 +107,8 @@ namespace NordaLix.Api.Podcast
             XmlDocument xml = new XmlDocument();
             xml.XmlResolver = null;
             WebRequest wr = WebRequest.Create(rss);
-            var wrr = await wr.GetResponseAsync();
-            var stream = wrr.GetResponseStream();
+            using var wrr = await wr.GetResponseAsync();
+            using var stream = wrr.GetResponseStream();
             xml.Load(stream);
             SetXML(xml);
             return true;

@@ -232,7 +232,8 @@ namespace NordaLix.Api.Vimeo
 
         /// <summary>
         /// Picks the link of the widest size narrower than max, scanning Sizes in order; this
-        /// assumes the sizes run from smallest to largest.
+        /// assumes the sizes run from smallest to largest. When no size is narrower than max the
+        /// first size is used, and an empty size list gives an empty string.
         /// </summary>
         public static string GetPhotoUrl(Pictures pictures, long max)
         {
@@ -242,21 +243,20 @@ namespace NordaLix.Api.Vimeo
                 Size p1 = null;
                 foreach (var p2 in pictures.Sizes)
                 {
-                    if (p2.Width < max)
+                    if (p2.Width < max || p1 == null)
                     {
                         p1 = p2;
                     }
                     else
                     {
-                        // If the first size is already as wide as max, p1 is still null here and
-                        // this throws.
+                        // The first size is always taken above, so p1 is set here.
                         last = p1.Link;
                     }
                 }
 
-                // The final value is always the last size narrower than max; null pictures give an
-                // empty string.
-                last = p1.Link;
+                // The final value is the last size narrower than max, or the first size if none is;
+                // null pictures or no sizes give an empty string.
+                last = p1?.Link ?? "";
             }
 
             // Strips the "?r=pad" query from the link when RemovePadding is set, which is the

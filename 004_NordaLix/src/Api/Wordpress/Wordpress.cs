@@ -105,12 +105,11 @@ namespace NordaLix.Api.Wordpress
         }
 
         /// <summary>
-        /// Issues a GET to the custom API; the method name and API key still travel as fields, but
-        /// Request ignores fields for GET, so they are not sent.
+        /// Posts to the custom API, as with fields, so the method name and API key are sent.
         /// </summary>
         public static async Task<string> Api(Wordpress site, string call)
         {
-            return await Api(site, call, null, "GET");
+            return await Api(site, call, null, "POST");
         }
 
         public static async Task<string> Api(Wordpress site, string call, Dictionary<string, string> fields)
@@ -119,12 +118,12 @@ namespace NordaLix.Api.Wordpress
         }
 
         /// <summary>
-        /// Adds the "method" and "apikey" entries to the caller's dictionary, so a dictionary
-        /// reused for a second call throws on the duplicate key.
+        /// Adds the "method" and "apikey" entries to a copy of the caller's dictionary, so the
+        /// same dictionary can be reused for a second call.
         /// </summary>
         public static async Task<string> Api(Wordpress site, string call, Dictionary<string, string> fields, string method)
         {
-            fields = (fields == null) ? new Dictionary<string, string>() : fields;
+            fields = (fields == null) ? new Dictionary<string, string>() : new Dictionary<string, string>(fields);
             fields.Add(METHOD, call);
             fields.Add(APIKEY, site.ApiKey);
             return await Request(site.ApiUrl, fields, method);
@@ -147,8 +146,8 @@ namespace NordaLix.Api.Wordpress
         /// </summary>
         public static async Task<string> Request(string url, Dictionary<string, string> fields, string method)
         {
-            // A new HttpClient is created for every request.
-            HttpClient client = new HttpClient();
+            // A new HttpClient is created for every request and disposed with its response.
+            using HttpClient client = new HttpClient();
             HttpResponseMessage response;
             if ("GET" == method)
             {

@@ -22,8 +22,8 @@ namespace NordaLix.Api.Wordpress
         }
 
         /// <summary>
-        /// A null array yields an empty list. Each post gets ChildSuffix, which stays null unless
-        /// the four-argument constructor was used.
+        /// A null array yields an empty list. Each post gets ChildSuffix, set only by the
+        /// four-argument constructor, or else its post type, as SetJson gives it.
         /// </summary>
         public override List<Item> GetList(JArray list)
         {
@@ -35,7 +35,7 @@ namespace NordaLix.Api.Wordpress
                     WordpressPost post = new WordpressPost(Site, data)
                     {
                         Parent = this,
-                        Suffix = ChildSuffix
+                        Suffix = StringUtils.Blank(ChildSuffix) ? JsonUtils.GetString(data, Wordpress.TYPE) : ChildSuffix
                     };
                     items.Add(post);
                 }

@@ -15,7 +15,7 @@ namespace NordaLix.Api.YouTube
 		/// <summary>
 		///  Returns the string contents of a text file
 		/// </summary>
-		/// <param name="filePath">path to file (web URLs return an empty string)</param>
+		/// <param name="filePath">path to file or web URL</param>
 		public static string GetFileContents(string filePath)
 		{
 			string sFileContents = string.Empty;
@@ -23,14 +23,14 @@ namespace NordaLix.Api.YouTube
 
 			try
 			{
-				// Web URLs are skipped, so only non-web paths reach the HttpClient call.
-				if (lowerPath.StartsWith("http:") || lowerPath.StartsWith("https:"))
+				// Non-web paths are read from disk, so only web URLs reach the HttpClient call.
+				if (!(lowerPath.StartsWith("http:") || lowerPath.StartsWith("https:")))
 				{
-					return sFileContents;
+					sFileContents = File.ReadAllText(filePath);
 				}
 				else
 				{
-					HttpClient client = new HttpClient();
+					using (HttpClient client = new HttpClient())
 					// Blocks on the async request with Result.
 					using (Stream strmReader = client.GetStreamAsync(filePath).Result)
 					{
@@ -131,7 +131,7 @@ namespace NordaLix.Api.YouTube
 				string value = WebUtility.UrlDecode(decoded.Substring(valuePos, valueEnd - valuePos));
 
 				if (name != null)
-					result.Add(name, value);
+					result[name] = value;
 				if (namePos == -1)
 					break;
 			}

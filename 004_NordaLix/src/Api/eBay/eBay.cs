@@ -268,12 +268,14 @@ namespace NordaLix.Api.eBay
         public static async Task<string> GetCodeAccessToken(string code)
         {
             JObject json = await GetCodeToken(code);
+            CheckError(json);
             return json.GetString(JSON_ACCESS_TOKEN);
         }
 
         public static async Task<string> GetCodeRefreshToken(string code)
         {
             JObject json = await GetCodeToken(code);
+            CheckError(json);
             return json.GetString("refresh_token");
         }
 
@@ -377,13 +379,13 @@ namespace NordaLix.Api.eBay
         }
 
         /// <summary>
-        /// The app token from client credentials is requested only when the user token comes back
-        /// blank. An exception from GetAccessToken still reaches the caller and does not trigger
-        /// the fallback.
+        /// The app token from client credentials is requested when no refresh token is set or the
+        /// user token comes back blank. An exception from GetAccessToken still reaches the caller
+        /// and does not trigger the fallback.
         /// </summary>
         public static async Task<string> GuarnteedAccessToken()
         {
-            string token = await GetAccessToken();
+            string token = RefreshToken.Blank() ? null : await GetAccessToken();
             if(token.Blank())
             {
                 Console.WriteLine("Falling back to app token");

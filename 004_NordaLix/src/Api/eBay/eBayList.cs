@@ -30,7 +30,7 @@ namespace NordaLix.Api.eBay
             // parameter.
             get { base.Query[eBay.CATEGORY_IDS] = Id; return base.Query; }
         }
-        public eBayCategory(string id) : base(eBay.SUFFIX_CATEGORY, id) { }
+        public eBayCategory(string id) : base(id, eBay.SUFFIX_CATEGORY) { }
         public eBayCategory(JArray json) : base(json, eBay.SUFFIX_CATEGORY) { }
     }
 
@@ -88,7 +88,7 @@ namespace NordaLix.Api.eBay
             {
                 var filter = "";
                 foreach (var entry in Filters)
-                    filter += entry.Key + ":" + entry.Value;
+                    filter += (filter.Length > 0 ? "," : "") + entry.Key + ":" + entry.Value;
                 Query[eBay.FILTER] = filter;
             }
             else if (Query.ContainsKey(eBay.FILTER)) Query.Remove(eBay.FILTER);
@@ -109,7 +109,7 @@ namespace NordaLix.Api.eBay
             get { base.Filters[eBay.FILTER_SELLER] = id; return base.Filters; }
         }
 
-        public eBaySeller(string id) : base(eBay.SUFFIX_SELLER, id) { }
+        public eBaySeller(string id) : base(id, eBay.SUFFIX_SELLER) { }
         public eBaySeller(JArray json) : base(json, eBay.SUFFIX_SELLER) { }
     }
 }

@@ -502,9 +502,8 @@ namespace NordaLix.Api.iTunes
 
         public static string FeedURL(string media, string type, string feed)
         {
-            // Uses iTunes.Results, the 1..200 range, not this class's 50 cap. A URL built here can
-            // therefore ask for more than GetUrl would.
-            return FeedURL(media, type, feed, iTunes.Country, iTunes.Results);
+            // Uses this class's Results, capped at 50 like GetUrl, so both ask for the same count.
+            return FeedURL(media, type, feed, iTunes.Country, Results);
         }
 
         public static string FeedURL(string media, string type, string feed, string country, int results)

@@ -97,14 +97,15 @@ namespace NordaLix.Api.iTunes
 			Currency = JsonUtils.GetString (item, iTunes.JSON_CURRENCY, "USD");
 
 			// Without a formatted price, the alternative price fields are scanned: a zero Price
-			// takes the next field's value, and a smaller value replaces a non-zero one.
+			// takes the next non-zero field's value, and a smaller non-zero value replaces a
+			// non-zero one. An absent field reads as zero and is skipped.
 			if ( StringUtils.Blank(FormattedPrice) )
 			{
 				foreach ( string price in iTunes.JSON_PRICES )
 				{
 					double amt2 = JsonUtils.GetDouble (item, price);
 
-					if ( Price == 0 || amt2 < Price )
+					if ( amt2 != 0 && ( Price == 0 || amt2 < Price ) )
 					{
 						Price = amt2;
 					}
@@ -112,9 +113,9 @@ namespace NordaLix.Api.iTunes
 
 				if ( Price != 0 )
 				{
-					// Whole amounts get two decimals: Price 2 gives the currency symbol + "2.00",
-					// while 1.99 gives the symbol + "1.99".
-					FormattedPrice = CurrencyUtils.CURRENCIES [Currency] + Price.ToString () + (MathUtils.Whole(Price) ? ".00" : "");
+					// Amounts always get two decimals in the device culture: Price 2 gives the
+					// currency symbol + "2.00", and 1.5 gives the symbol + "1.50".
+					FormattedPrice = CurrencyUtils.CURRENCIES [Currency] + Price.ToString ("0.00");
 				}
 			}
 		}

@@ -15,15 +15,10 @@ namespace Android.Views
 
 		public event EventHandler<TouchEventArgs> Touch;
 
-		public int ScrollX { get; private set; }
+		public int ScrollX { get; }
 
-		public int ScrollY { get; private set; }
+		public int ScrollY { get; }
 
-		public virtual void ScrollTo (int x, int y)
-		{
-			ScrollX = x;
-			ScrollY = y;
-		}
 
 		public virtual bool HorizontalScrollBarEnabled { get; set; } = true;
 

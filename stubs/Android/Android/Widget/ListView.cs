@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android: Android.Widget.ListView (DividerHeight).
+// Stand-in for Mono.Android: Android.Widget.ListView (DividerHeight, SetSelection).
 using Android.Content;
 
 namespace Android.Widget
@@ -10,5 +10,12 @@ namespace Android.Widget
 		}
 
 		public virtual int DividerHeight { get; set; }
+
+		/// <summary>
+		/// Stand-in only: the text device shows every row, so there is no first row to move to.
+		/// </summary>
+		public virtual void SetSelection (int position)
+		{
+		}
 	}
 }
