@@ -226,10 +226,12 @@ namespace CalleBex.Tests
             Assert.Equal(expected, shown);
         }
 
-        [Fact]
-        public void ReviewMediaEmbedsYouTubeBeforeFacebook()
+        [Theory]
+        [InlineData("https://www.youtube.com/watch?v=PRtr0001ab")]
+        [InlineData("https://www.youtube.com/watch?v=PRtr0001ab&t=30&t=45")]
+        public void ReviewMediaEmbedsYouTubeBeforeFacebook(string watch)
         {
-            var meta = new JObject { [P.YOUTUBE] = "https://www.youtube.com/watch?v=PRtr0001ab", [P.FACEBOOK] = "https://www.facebook.com/video.php?v=1" };
+            var meta = new JObject { [P.YOUTUBE] = watch, [P.FACEBOOK] = "https://www.facebook.com/video.php?v=1" };
             var post = new WordpressPost(P.Site, Post(12, "Media", new long[] { P.REVIEWS }, meta));
             var views = new List<View>();
 
