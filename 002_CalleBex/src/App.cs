@@ -50,7 +50,7 @@ namespace CalleBex
 
             none.AddChild(Pritario.Pritario.Category("In Theaters", "icons8_ticket.png", Pritario.Pritario.INTHEATERS, search, "intheaters", "review"));
 
-            none.AddChild(new SteamingItem() { Title = "Streaming", Icon = "icons8_tv.png", Linked = search2 });
+            none.AddChild(new StreamingItem() { Title = "Streaming", Icon = "icons8_tv.png", Linked = search2 });
 
 
             // Articles passes null for its search, so that section has no linked search on any

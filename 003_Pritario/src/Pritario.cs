@@ -186,8 +186,8 @@ namespace Pritario
 
 
         public static string COMMISSION_JUNCTION = "YOUR_CJ_PUBLISHER_ID";
-        public static string PERFORMANC_EHORIZON = "YOUR_PERFORMANCE_HORIZON_ID";
-        public static string AMAZON_AFFILAITE = "YOUR_AMAZON_AFFILIATE_TAG";
+        public static string PERFORMANCE_HORIZON = "YOUR_PERFORMANCE_HORIZON_ID";
+        public static string AMAZON_AFFILIATE = "YOUR_AMAZON_AFFILIATE_TAG";
         public static string GOOGLE_ANALYTICS = "YOUR_GOOGLE_ANALYTICS_ID";
         public static string SPEAKER_ID = "YOUR_SPEAKER_ID";
         public static string SOUNDCLOUD_USERNAME = "YOUR_SOUNDCLOUD_USERNAME";
@@ -305,7 +305,7 @@ namespace Pritario
                 Orientation = StackOrientation.Horizontal,
                 BackgroundColor = Color.Transparent,
                 Children = {new Label { Text = "Content: "},
-                            new Label { Text = (string)post.GetMeta(Pritario.ACCEPTABILITY), TextColor = GetColor(accept), FontAttributes = FontAttributes.Bold}
+                            new Label { Text = accept, TextColor = GetColor(accept), FontAttributes = FontAttributes.Bold}
                             }
             };
             return stack;
@@ -376,7 +376,7 @@ namespace Pritario
 
         public static string Amazon(string url)
         {
-            return NetUtils.AddParam(url, "tag", Pritario.AMAZON_AFFILAITE);
+            return NetUtils.AddParam(url, "tag", Pritario.AMAZON_AFFILIATE);
         }
 
         /// <summary>

@@ -277,15 +277,11 @@ public class ReviewRenderer: ViewSwipeHeaderRenderer
 			views.Add(GetEmbed(video.Embed, design));
 		} else if(!StringUtils.Blank(facebookVideo))
 		{
-			View view = GetEmbed(HtmlUtils.Iframe(Facebook.GetVideoEmbedUrl(facebookVideo)), design);
-
-			views.Add(view);
+			views.Add(GetEmbed(HtmlUtils.Iframe(Facebook.GetVideoEmbedUrl(facebookVideo)), design));
 		}
 		else if(!StringUtils.Blank(soundCloud))
 		{
-			View view = GetEmbed(HtmlUtils.Iframe(SoundCloudPodcast.GetEmbed(soundCloud)), design);
-
-			views.Add(view);
+			views.Add(GetEmbed(HtmlUtils.Iframe(SoundCloudPodcast.GetEmbed(soundCloud)), design));
 		}
 	}
 	public override List<View> GetViews(Item item, Design design)
@@ -342,12 +338,12 @@ public class ReviewRenderer: ViewSwipeHeaderRenderer
 			foreach(List<string> list in Pritario.CONTENT_HEADINGS)
 			{
 				bool replaced = false;
-				foreach(string string1 in list)
+				foreach(string heading in list)
 				{
-					string string2 = string1+":";
-					if(content.Contains(string2))
+					string label = heading+":";
+					if(content.Contains(label))
 					{
-						content = content.Replace(string2, START+string2+END);
+						content = content.Replace(label, START+label+END);
 						replaced = true;
 					}
 					if(replaced) break;
@@ -364,19 +360,17 @@ public class ReviewRenderer: ViewSwipeHeaderRenderer
 			{
 				int start = content.IndexOf(START, begin);
     			int end = content.IndexOf(END,start);
-				int end1 = content.IndexOf(START,end);
-				if(end1 >= 0) begin = end1;
+				int bodyEnd = content.IndexOf(START,end);
+				if(bodyEnd >= 0) begin = bodyEnd;
 				else
 				{
-					end1 = content.Length;
+					bodyEnd = content.Length;
 					done = true;
 				}
 
-				Font font = design.TitleFont;
-
 				// Empty bodies stay empty; any other body gets a trailing period when it lacks
 				// one.
-				string body = content.Substring(end+END.Length, end1 - (end+END.Length)).Trim();
+				string body = content.Substring(end+END.Length, bodyEnd - (end+END.Length)).Trim();
 
 				if(body.Length > 0)
 					body += body.Substring(body.Length-1,1).Equals(".") ? "" : ".";

@@ -16,7 +16,7 @@ public class WordpressTop10Category: WordpressItemList
 	}
 	public override List<Item> GetList(JArray list)
 	{
-		List<Item> csList = new List<Item>();
+		List<Item> items = new List<Item>();
 		if(list != null)
 		{
 			foreach(JToken jToken in list)
@@ -24,10 +24,10 @@ public class WordpressTop10Category: WordpressItemList
 				// Every array element is cast to JObject, so a non-object element throws here.
 				JObject jObject = (JObject) jToken;
 				Item entry = new WordpressTop10List(Site, jObject){ Parent = this};
-				csList.Add(entry);
+				items.Add(entry);
 			}
 		}
-		return csList;
+		return items;
 	}
 }
 }

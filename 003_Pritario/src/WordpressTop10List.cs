@@ -20,7 +20,7 @@ public class WordpressTop10List: WordpressItemList
 		Body = GetRendered(data, Wordpress.CONTENT);
 		Link = JsonUtils.GetString(data, Wordpress.LINK);
 		Suffix = JsonUtils.GetString(data, Wordpress.TYPE);
-		HashMap<string, object> meta = (HashMap<string, object>) JsonUtils.ToDictionary(JsonUtils.GetObject(data, Wordpress.META));
+		HashMap<string, object> meta = JsonUtils.ToDictionary(JsonUtils.GetObject(data, Wordpress.META));
 		List<string> ids = new List<string>();
 		// Slots top10_movie_1 to top10_movie_12 are read in order, keeping the ranking; missing or
 		// null slots are skipped.
@@ -55,17 +55,17 @@ public class WordpressTop10List: WordpressItemList
 	}
 	public override List<Item> GetList(JArray list)
 	{
-		List<Item> csList = new List<Item>();
+		List<Item> items = new List<Item>();
 		if(list != null)
 		{
 			foreach(JToken jToken in list)
 			{
 				JObject jObject = (JObject) jToken;
 				Item entry = new WordpressPost(Site, jObject){ Parent = this};
-				csList.Add(entry);
+				items.Add(entry);
 			}
 		}
-		return csList;
+		return items;
 	}
 }
 }

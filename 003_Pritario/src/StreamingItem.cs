@@ -10,9 +10,9 @@ namespace Pritario
 /// A fixed list of streaming providers, each built as a child item with its image and a numeric
 /// identifier.
 /// </summary>
-public class SteamingItem:StaticItem
+public class StreamingItem:StaticItem
 {
-	public SteamingItem(): base()
+	public StreamingItem(): base()
 	{
 		// Marked as holding several children rather than a single item.
 		IsSingle = false;
