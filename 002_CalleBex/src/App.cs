@@ -37,40 +37,40 @@ namespace CalleBex
         {
             // Each linked search is a separate instance, one per section, and on large screens
             // every section gets null, so no linked search is attached there.
-            Api.Item search = PlatformUtilsInterface.IsLarge() ? null : new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.SEARCHCATEGORIES) { Title = "Search", Icon = "icons8_search.png", Emoji="🔍"};
-            Api.Item search2 = PlatformUtilsInterface.IsLarge() ? null : new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.SEARCHCATEGORIES) { Title = "Search", Icon = "icons8_search.png", Emoji = "🔍" };
-            Api.Item search3 = PlatformUtilsInterface.IsLarge() ? null : new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.SEARCHCATEGORIES) { Title = "Search", Icon = "icons8_search.png", Emoji = "🔍" };
+            Api.Item inTheatersSearch = PlatformUtilsInterface.IsLarge() ? null : new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.SEARCHCATEGORIES) { Title = "Search", Icon = "icons8_search.png", Emoji="🔍"};
+            Api.Item streamingSearch = PlatformUtilsInterface.IsLarge() ? null : new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.SEARCHCATEGORIES) { Title = "Search", Icon = "icons8_search.png", Emoji = "🔍" };
+            Api.Item latestSearch = PlatformUtilsInterface.IsLarge() ? null : new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.SEARCHCATEGORIES) { Title = "Search", Icon = "icons8_search.png", Emoji = "🔍" };
 
 
-            var none = new Api.MasterItem("Pritario") { Title = "Pritario" };
+            var menu = new Api.MasterItem("Pritario") { Title = "Pritario" };
 
             // The latest feed is limited to the feed categories, passed to WordPress as one
             // comma-separated "categories" query value.
-            none.AddChild(new WordpressPosts(Pritario.Pritario.Site, "posts", "posts", "latest") { Title = "Latest", Icon = "icons8_star.png", Linked=search3, Query = new System.Collections.Generic.Dictionary<string, object>() { { "categories", ArrayUtils.ToCSV(Pritario.Pritario.FEEDCATEGORIES) } } });
+            menu.AddChild(new WordpressPosts(Pritario.Pritario.Site, "posts", "posts", "latest") { Title = "Latest", Icon = "icons8_star.png", Linked=latestSearch, Query = new System.Collections.Generic.Dictionary<string, object>() { { "categories", ArrayUtils.ToCSV(Pritario.Pritario.FEEDCATEGORIES) } } });
 
-            none.AddChild(Pritario.Pritario.Category("In Theaters", "icons8_ticket.png", Pritario.Pritario.INTHEATERS, search, "intheaters", "review"));
+            menu.AddChild(Pritario.Pritario.Category("In Theaters", "icons8_ticket.png", Pritario.Pritario.INTHEATERS, inTheatersSearch, "intheaters", "review"));
 
-            none.AddChild(new StreamingItem() { Title = "Streaming", Icon = "icons8_tv.png", Linked = search2 });
+            menu.AddChild(new StreamingItem() { Title = "Streaming", Icon = "icons8_tv.png", Linked = streamingSearch });
 
 
             // Articles passes null for its search, so that section has no linked search on any
             // device.
-            none.AddChild(Pritario.Pritario.Category("Articles", "icons8_news.png", Pritario.Pritario.ARTICLES, null, "articles", "article"));
+            menu.AddChild(Pritario.Pritario.Category("Articles", "icons8_news.png", Pritario.Pritario.ARTICLES, null, "articles", "article"));
 
             // Tablets get a standalone search entry over the review categories, added after
             // Articles so it appears in that position in the menu.
             if (PlatformUtilsInterface.IsTablet())
             {
-                none.AddChild(new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.REVIEWCATEGORIES) { Title = "Search", Icon = "icons8_search.png" });
+                menu.AddChild(new WordpressSearch(Pritario.Pritario.Site, Pritario.Pritario.REVIEWCATEGORIES) { Title = "Search", Icon = "icons8_search.png" });
             }
 
             var info = new PritarioPublisher { Title = "About", Icon = "icons8_like.png" };
 
             info.AddButton("Ratings", Pritario.Pritario.RATINGS);
 
-            none.AddChild(info);
+            menu.AddChild(info);
 
-            return none;
+            return menu;
         }
 
         protected override void OnStart()
