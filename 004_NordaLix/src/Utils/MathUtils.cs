@@ -40,7 +40,7 @@ namespace NordaLix.Utils
             if (IsInteger(o1) && IsInteger(o2))
             {
                 //Uint64 will break Convert.ToInt64(...)
-                if (IsLarge(o1) && IsLarge(o2)) return ((object)o1).Equals(o2);
+                if (IsLarge(o1) && IsLarge(o2)) return o1.Equals(o2);
                 // One value above long.MaxValue cannot match any value that fits in a long.
                 if (IsLarge(o1) || IsLarge(o2)) return false;
                 return Convert.ToInt64(o1).Equals(Convert.ToInt64(o2));
