@@ -232,9 +232,8 @@ namespace NordaLix.Utils
         public static HashMap<string, object> ToDictionary(JObject json)
         {
             HashMap<string, object> dictionary = new HashMap<string, object>();
-            foreach (JToken token in json.Properties())
+            foreach (JProperty pair in json.Properties())
             {
-                JProperty pair = (JProperty)token;
                 dictionary.Add(pair.Name, ToObject(pair.Value));
             }
 
@@ -385,9 +384,9 @@ namespace NordaLix.Utils
         public static JArray Truncate(JArray array, long limit)
         {
             JArray output = new JArray();
-            for (int a = 0; a < array.Count && a < limit; a++)
+            for (int i = 0; i < array.Count && i < limit; i++)
             {
-                output.Add(array[a]);
+                output.Add(array[i]);
             }
             return output;
         }
