@@ -180,8 +180,7 @@ namespace NordaLix.Utils
             TimeSpan time = TimeSpan.FromMilliseconds(milliseconds);
             // The epoch DateTime carries no UTC kind, so later conversions may treat the result as
             // local time.
-            DateTime date = new DateTime(1970, 1, 1) + time;
-            return date;
+            return new DateTime(1970, 1, 1) + time;
         }
     }
     
