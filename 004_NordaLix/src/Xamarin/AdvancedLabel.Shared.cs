@@ -10,7 +10,7 @@ namespace NordaLix.Xamarin {
     public class AdvancedLabel : Label {
         public static Color LINK_COLOR = NordaLix.Design.LinkColor;
 
-        public event EventHandler<global::Xamarin.Forms.ClickedEventArgs> LinkClicked;
+        public event EventHandler<ClickedEventArgs> LinkClicked;
         private Color linkcolor = LINK_COLOR;
         public Color LinkColor {
             get { return linkcolor; }
@@ -50,7 +50,7 @@ namespace NordaLix.Xamarin {
         /// </summary>
         public AdvancedLabel() {
             ClickCommand = new Command<string>((url) => {
-                LinkClicked?.Invoke(this, new global::Xamarin.Forms.ClickedEventArgs(0, url));
+                LinkClicked?.Invoke(this, new ClickedEventArgs(0, url));
             });
         }
 
