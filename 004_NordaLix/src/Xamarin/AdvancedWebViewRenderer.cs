@@ -32,7 +32,7 @@ namespace NordaLix.Xamarin
 	/// </summary>
 	public class AdvancedWebViewRenderer : FullScreenEnabledWebViewRenderer, IPlayPauseWebViewRenderer
 	{
-		protected override void OnElementPropertyChanged(object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
+		protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
 			base.OnElementPropertyChanged(sender, e);
 
