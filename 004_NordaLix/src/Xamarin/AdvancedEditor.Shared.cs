@@ -25,14 +25,14 @@ namespace NordaLix.Xamarin {
 
     public class AdvancedEditor : Editor {
 
-        public event global::System.EventHandler<KeyPressedEventArgs> KeyPressed;
+        public event EventHandler<KeyPressedEventArgs> KeyPressed;
 
         public AdvancedEditor() { }
 
         /// <summary>
         /// Raises KeyPressed with both codes. Does nothing when there are no subscribers.
         /// </summary>
-        public void KeyPress(global::System.Int64 native, global::System.Boolean up) {
+        public void KeyPress(long native, bool up) {
             KeyPressed?.Invoke(this, new KeyPressedEventArgs(KeyboardUtils.ToKeyCode(native), native, up));
         }
     }
