@@ -19,7 +19,7 @@ namespace NordaLix.UI
         public NavigationPage Master { get { return (NavigationPage)Drawer.Master; } set { Drawer.Master = value; } }
         public NavigationPage Detail { get { return (NavigationPage)Drawer.Detail; } set { Drawer.Detail = value; } }
 
-        public override INavigation Navigation => ((NavigationPage)Detail).Navigation;
+        public override INavigation Navigation => Detail.Navigation;
 
         public override Page Page => Drawer;
 

@@ -182,10 +182,10 @@ namespace NordaLix.UI
                 BodyLabel = new LabelComponent(Renderer, Design) { Parent = Parent };
                 // The cast assumes LabelComponent always builds an AdvancedLabel.
                 var bodylabel = (AdvancedLabel)BodyLabel.CreateView();
-                ((AdvancedLabel)bodylabel).Font = BodyFont;
-                ((AdvancedLabel)bodylabel).FontFamily = Design.BodyFontFamily;
-                ((AdvancedLabel)bodylabel).MaxLines = int.MaxValue;
-                ((AdvancedLabel)bodylabel).LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
+                bodylabel.Font = BodyFont;
+                bodylabel.FontFamily = Design.BodyFontFamily;
+                bodylabel.MaxLines = int.MaxValue;
+                bodylabel.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
                 if (Hyperlink) bodylabel.HtmlText = Body;
                 else bodylabel.Text = Body;
                 SetLines(BodyLines, bodylabel);

@@ -60,7 +60,7 @@ namespace NordaLix.UI
             TableView = new AdvancedTableView()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                SeparatorVisibility = ShowSeperators == -1? (SeparatorVisibility)NordaLix.Design.SeparatorVisibility : (SeparatorVisibility)ShowSeperators,
+                SeparatorVisibility = ShowSeperators == -1? NordaLix.Design.SeparatorVisibility : (SeparatorVisibility)ShowSeperators,
                 HideBlankHeaders = true,
                 PullToRefresh = !IsSearch && Item as global::NordaLix.Api.StaticItem == null,
                 Intent = TableIntent.Settings,
