@@ -73,7 +73,7 @@ namespace NordaLix.UI
 
     }
 
-    public class AspectImage : global::Xamarin.Forms.Image
+    public class AspectImage : Image
     {
         public AspectView AspectView;
         public AspectImage()

@@ -22,7 +22,7 @@ namespace NordaLix.UI
         }
         public override View CreateView()
         {
-            var sl = new global::Xamarin.Forms.StackLayout
+            var sl = new StackLayout
             {
                 BackgroundColor = Design.CellBackgroundColor,
                 Padding = Design.CellMargin,

@@ -10,7 +10,7 @@ namespace NordaLix.UI
 		/// <summary>
 		/// Null means nothing extra to add.
 		/// </summary>
-		public virtual View RenderAdditional(global::NordaLix.Api.Item item, Parent parent, Page page, Theme.Design design)
+		public virtual View RenderAdditional(Api.Item item, Parent parent, Page page, Theme.Design design)
         {
 			return null;
         }

@@ -43,7 +43,7 @@ namespace NordaLix.UI
 		}
 		public override View Render(Item item, Parent parent, Page page, Design design, long index)
 		{
-			var web = new global::Xamarin.Forms.WebView
+			var web = new WebView
 			{
 				Source = GetHtml(item),
 				VerticalOptions = LayoutOptions.FillAndExpand,

@@ -91,10 +91,10 @@ namespace NordaLix.UI
 					if (!DateUtils.Blank(item.Created))
 					{
 						var label = Xamarin.UIUtils.LabelBody(item.Created.ToString(design.ShortDateFromat), design);
-						label.HorizontalTextAlignment = global::Xamarin.Forms.TextAlignment.End;
+						label.HorizontalTextAlignment = TextAlignment.End;
 						label.HorizontalOptions = LayoutOptions.EndAndExpand;
 						label.MaxLines = 1;
-						label.LineBreakMode = global::Xamarin.Forms.LineBreakMode.NoWrap;
+						label.LineBreakMode = LineBreakMode.NoWrap;
 						times.Children.Add(label);
 					}
 				}
@@ -120,7 +120,7 @@ namespace NordaLix.UI
 				if (design.CheckCell(Display, 32) && !StringUtils.Blank(item.FormattedPrice))
 				{
 					var label = Xamarin.UIUtils.LabelBody(item.FormattedPrice, design);
-					label.HorizontalTextAlignment = global::Xamarin.Forms.TextAlignment.End;
+					label.HorizontalTextAlignment = TextAlignment.End;
 					label.HorizontalOptions = LayoutOptions.EndAndExpand;
 					rateprices.Children.Add(label);
 				}

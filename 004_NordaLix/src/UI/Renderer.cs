@@ -25,7 +25,7 @@ namespace NordaLix.UI
         /// <summary>
         /// index is -1 when the caller supplies no position.
         /// </summary>
-        public abstract global::Xamarin.Forms.View Render(Api.Item item, Parent parent, Page page, Theme.Design design, long index);
+        public abstract View Render(Api.Item item, Parent parent, Page page, Theme.Design design, long index);
 
         public long CanRender(Item item) => CanRender(item, -1);
         /// <summary>
@@ -99,7 +99,7 @@ namespace NordaLix.UI
     public class TextComponent : Component
     {
         public const double DEFAULTLINEHEIGHT = 1.4;
-        public global::Xamarin.Forms.Label TitleLabel { get; set; }
+        public Label TitleLabel { get; set; }
         public Component BodyLabel { get; set; }
         public string Title { get; set; }
         public string Body { get; set; }
@@ -166,14 +166,14 @@ namespace NordaLix.UI
         {
             // MaxLines starts unlimited and SetLines narrows it only when a positive count is
             // configured.
-            TitleLabel = new global::Xamarin.Forms.Label
+            TitleLabel = new Label
             {
                 Text = GetTitle(Title, Design),
                 TextColor = Design.TitleColor,
                 Font = TitleFont,
                 FontFamily = Cell ? Design.CellTitleFontFamily : Design.TitleFontFamily,
                 MaxLines = int.MaxValue,
-                LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation
+                LineBreakMode = LineBreakMode.TailTruncation
             };
             SetLines(TitleLines, TitleLabel);
             View body = BodyView;
@@ -185,7 +185,7 @@ namespace NordaLix.UI
                 bodylabel.Font = BodyFont;
                 bodylabel.FontFamily = Design.BodyFontFamily;
                 bodylabel.MaxLines = int.MaxValue;
-                bodylabel.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
+                bodylabel.LineBreakMode = LineBreakMode.TailTruncation;
                 if (Hyperlink) bodylabel.HtmlText = Body;
                 else bodylabel.Text = Body;
                 SetLines(BodyLines, bodylabel);
@@ -194,7 +194,7 @@ namespace NordaLix.UI
                 if (BodyLines > 0) bodylabel.HeightRequest = BodyLines * BodyFont.FontSize * DEFAULTLINEHEIGHT * Design.LineHeight;
                 body = bodylabel;
             }
-            var sl = new global::Xamarin.Forms.StackLayout();
+            var sl = new StackLayout();
             sl.HorizontalOptions = LayoutOptions.StartAndExpand;
             sl.VerticalOptions = LayoutOptions.StartAndExpand;
             sl.BackgroundColor = Design.TextBackgroundColor;
@@ -208,12 +208,12 @@ namespace NordaLix.UI
         /// <summary>
         /// Zero or negative counts leave the label as it is, with no line limit.
         /// </summary>
-        public static void SetLines(int lines, global::Xamarin.Forms.Label label)
+        public static void SetLines(int lines, Label label)
         {
             if (lines > 0)
             {
                 label.MaxLines = lines;
-                label.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
+                label.LineBreakMode = LineBreakMode.TailTruncation;
             }
         }
 
@@ -230,7 +230,7 @@ namespace NordaLix.UI
         }
         public override View CreateView()
         {
-            var sl = new global::Xamarin.Forms.StackLayout
+            var sl = new StackLayout
             {
                 BackgroundColor = Design.WrapBackgroundColor,
                 Padding = Design.WrapMargin,
@@ -255,7 +255,7 @@ namespace NordaLix.UI
 
     public class ImageComponent : Component
     {
-        protected global::Xamarin.Forms.Image image;
+        protected Image image;
 
         public string Url { get; set; }
         public double Width { get; set; }
@@ -269,12 +269,12 @@ namespace NordaLix.UI
         /// </summary>
         public float Corners { get; set; } = -1;
 
-        public global::Xamarin.Forms.Aspect Aspect { get; set; } = global::Xamarin.Forms.Aspect.AspectFill;
+        public Aspect Aspect { get; set; } = Aspect.AspectFill;
         /// <summary>
         /// Reading View forces the image to be built, so this getter never returns null just
         /// because the view was not created yet.
         /// </summary>
-        public global::Xamarin.Forms.Image Image { get { var view = View; return image; } set => image = value; }
+        public Image Image { get { var view = View; return image; } set => image = value; }
         public ImageComponent(Renderer renderer, Design design) : base(renderer, design)
         {
 
@@ -283,13 +283,13 @@ namespace NordaLix.UI
 
         public override View CreateView()
         {
-            image = new global::Xamarin.Forms.Image
+            image = new Image
             {
                 HorizontalOptions = LayoutOptions.Fill,
                 VerticalOptions = LayoutOptions.Fill,
                 Source = Url.Blank() ? GetPixel() : GetImage(Url),
                 Aspect = Aspect,
-                BackgroundColor = global::Xamarin.Forms.Color.Transparent,
+                BackgroundColor = Color.Transparent,
             };
             var frame = new AspectFrame
             {
@@ -299,8 +299,8 @@ namespace NordaLix.UI
                 Padding = 0,
                 Margin = 0,
                 HasShadow = false,
-                BackgroundColor = global::Xamarin.Forms.Color.Transparent,
-                BorderColor = global::Xamarin.Forms.Color.Transparent,
+                BackgroundColor = Color.Transparent,
+                BorderColor = Color.Transparent,
                 IsClippedToBounds = true,
                 Content = image,
                 SetWidth = Width,

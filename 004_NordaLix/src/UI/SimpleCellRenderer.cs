@@ -33,8 +33,8 @@ namespace NordaLix.UI
 				Source = NordaLix.GetImage(item.Icon),
 				WidthRequest = ImageSize,
 				HeightRequest = ImageSize,
-				HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start,
-				VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center
+				HorizontalOptions = LayoutOptions.Start,
+				VerticalOptions = LayoutOptions.Center
 			});
 			stack.Children.Add(new Label
 			{
@@ -42,10 +42,10 @@ namespace NordaLix.UI
 				Margin = new Thickness(5, 0),
 				TextColor = design.TitleColor,
 				Font = design.CellTitleFont,
-				VerticalTextAlignment = global::Xamarin.Forms.TextAlignment.Center,
-				HorizontalTextAlignment = global::Xamarin.Forms.TextAlignment.Start,
+				VerticalTextAlignment = TextAlignment.Center,
+				HorizontalTextAlignment = TextAlignment.Start,
 				VerticalOptions = LayoutOptions.CenterAndExpand,
-				HorizontalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand
+				HorizontalOptions = LayoutOptions.StartAndExpand
 			});
 			return stack;
 		}

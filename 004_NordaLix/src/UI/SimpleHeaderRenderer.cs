@@ -61,7 +61,7 @@ namespace NordaLix.UI
 		/// Loads optional data first because stream and file URLs may only be known after it. The
 		/// stream URL is preferred; if both are null the source is left unchanged.
 		/// </summary>
-		public async Task<bool> SetSource(global::NordaLix.Api.Item item)
+		public async Task<bool> SetSource(Item item)
         {
 			VideoComponent video = Video;
 			await item.LoadOptional();
@@ -163,7 +163,7 @@ namespace NordaLix.UI
                 {
 					Label title = new Label()
 					{
-						Text = global::NordaLix.UI.TextComponent.GetTitle(item.Title, design),
+						Text = TextComponent.GetTitle(item.Title, design),
 						TextColor = design.TitleColor,
 						Font = design.TitleFont,
 						FontFamily = design.TitleFontFamily,
@@ -282,9 +282,9 @@ namespace NordaLix.UI
 
 				// The finished stack is wrapped as a component, then in a wrap and a cell, to get
 				// standard cell styling.
-				global::NordaLix.UI.CellComponent cellComponent = new global::NordaLix.UI.CellComponent(this, design)
+				CellComponent cellComponent = new CellComponent(this, design)
 				{
-					Child = new global::NordaLix.UI.WrapComponent(this, design)
+					Child = new WrapComponent(this, design)
                     {
 						Body = new ViewComponent(this, design, stack).View,
                     }.View

@@ -11,8 +11,8 @@ namespace NordaLix.UI
 	/// </summary>
 	public abstract class SwipeHeaderRenderer : SimpleHeaderRenderer
 	{
-		public virtual global::Xamarin.Forms.Color SwipeBackgroundColor { get; set; } = global::Xamarin.Forms.Color.Gray;
-		public virtual global::Xamarin.Forms.Color FullScreenBackgroundColor { get; set; } = global::Xamarin.Forms.Color.Black;
+		public virtual Color SwipeBackgroundColor { get; set; } = Color.Gray;
+		public virtual Color FullScreenBackgroundColor { get; set; } = Color.Black;
 		public abstract List<Object> GetDataItems(Item item, Design design);
 		public abstract DataTemplate GetDataTemplate(Item item, Design design);
 		public override View GetHeaderView(Item item, Parent parent, Page page, Design design)
@@ -40,8 +40,8 @@ namespace NordaLix.UI
 				CornerRadius = 0,
 				Padding = 0, Margin = 0,
 				HasShadow = false,
-				BackgroundColor = global::Xamarin.Forms.Color.Transparent,
-				BorderColor = global::Xamarin.Forms.Color.Transparent,
+				BackgroundColor = Color.Transparent,
+				BorderColor = Color.Transparent,
 				IsClippedToBounds = true,
 				Content = view
 			};

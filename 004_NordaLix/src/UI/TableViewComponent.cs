@@ -62,7 +62,7 @@ namespace NordaLix.UI
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 SeparatorVisibility = ShowSeperators == -1? NordaLix.Design.SeparatorVisibility : (SeparatorVisibility)ShowSeperators,
                 HideBlankHeaders = true,
-                PullToRefresh = !IsSearch && Item as global::NordaLix.Api.StaticItem == null,
+                PullToRefresh = !IsSearch && Item as StaticItem == null,
                 Intent = TableIntent.Settings,
                 HasUnevenRows = true,
                 Root = Root,

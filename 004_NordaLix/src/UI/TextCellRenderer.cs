@@ -28,8 +28,8 @@ namespace NordaLix.UI
 				Text = item.Title,
 				TextColor = design.TitleColor,
 				Font = design.TitleFont,
-				VerticalTextAlignment = global::Xamarin.Forms.TextAlignment.Center,
-				HorizontalTextAlignment = global::Xamarin.Forms.TextAlignment.Start,
+				VerticalTextAlignment = TextAlignment.Center,
+				HorizontalTextAlignment = TextAlignment.Start,
 				VerticalOptions = LayoutOptions.CenterAndExpand,
 				HorizontalOptions = LayoutOptions.StartAndExpand
 			};

@@ -46,25 +46,25 @@ namespace NordaLix.UI
 				// Without a thumbnail, a transparent frame still gives the tap an area to land on.
 				if (Utils.StringUtils.Blank(Thumbnail))
 				{
-					global::Xamarin.Forms.Frame frame = new global::Xamarin.Forms.Frame();
+					Frame frame = new Frame();
 					frame.HorizontalOptions = LayoutOptions.FillAndExpand;
 					frame.VerticalOptions = LayoutOptions.FillAndExpand;
-					frame.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
-					frame.BorderColor = global::Xamarin.Forms.Color.Transparent;
+					frame.BackgroundColor = Color.Transparent;
+					frame.BorderColor = Color.Transparent;
 					tmp = frame;
 				}
 				else
 				{
-					tmp = new global::Xamarin.Forms.Image
+					tmp = new Image
 					{
 						HorizontalOptions = LayoutOptions.FillAndExpand,
 						VerticalOptions = LayoutOptions.FillAndExpand,
 						Source = NordaLix.GetImage(Thumbnail),
-						Aspect = global::Xamarin.Forms.Aspect.AspectFill,
-						BackgroundColor = global::Xamarin.Forms.Color.Transparent
+						Aspect = Aspect.AspectFill,
+						BackgroundColor = Color.Transparent
 					};
 				}
-				global::Xamarin.Forms.Image play = new global::Xamarin.Forms.Image
+				Image play = new Image
 				{
 					WidthRequest = 30,
 					HeightRequest = 30,
@@ -80,7 +80,7 @@ namespace NordaLix.UI
 				{
 					// The modal player gets Source as it is at tap time, and Navigation must be
 					// set by then.
-					Navigation.PushModalAsync(new FullScreenVideo(Source) { BackgroundColor = global::Xamarin.Forms.Color.Black });
+					Navigation.PushModalAsync(new FullScreenVideo(Source) { BackgroundColor = Color.Black });
 				};
 				Content.GestureRecognizers.Add(tab);
 			}
@@ -90,7 +90,7 @@ namespace NordaLix.UI
 				{
 					HorizontalOptions = LayoutOptions.Fill,
 					VerticalOptions = LayoutOptions.Fill,
-					BackgroundColor = global::Xamarin.Forms.Color.Transparent,
+					BackgroundColor = Color.Transparent,
 					AutoPlay = true,
 					Source = Source,
 					ShowsPlaybackControls = true,
@@ -106,8 +106,8 @@ namespace NordaLix.UI
 				Padding = 0,
 				Margin = 0,
 				HasShadow = false,
-				BackgroundColor = global::Xamarin.Forms.Color.Transparent,
-				BorderColor=global::Xamarin.Forms.Color.Transparent,
+				BackgroundColor = Color.Transparent,
+				BorderColor=Color.Transparent,
 				IsClippedToBounds=true,
 				Content = Content,
 				SetWidth = Width, SetHeight = Height, AspectRatio = AspectRatio,
