@@ -13,7 +13,7 @@ namespace NordaLix.UI
 			get {
 				// A square or unset aspect rounds corners at 19% of the icon width, so 60 wide
 				// gives 11.4. Other aspects use the stored value.
-				if (ImageAspect == 1 || ImageAspect == 0) return ImageWidth * 0.19f;
+				if (ImageAspect == AspectView.ASPECT_SQUARE || ImageAspect == 0) return ImageWidth * 0.19f;
 				return corners;
 			}
 			set {

@@ -45,7 +45,7 @@ namespace NordaLix.UI
 		/// <summary>
 		/// Default aspect is 16:9.
 		/// </summary>
-		protected double imageaspect = 1.7777777777777777;
+		protected double imageaspect = AspectView.ASPECT_16BY9;
 		protected float imagewidth;
 		public virtual View GetBodyView (Item item, Design design)
 		{
@@ -58,7 +58,7 @@ namespace NordaLix.UI
 			};
 			// Each value passed to CheckCell selects one field: 2 excerpt, 4 owner, 8 created
 			// date, 16 rating, 32 price. A blank excerpt, owner, date or price is skipped.
-			if (design.CheckCell(Display, 2) && !StringUtils.Blank(item.Excerpt))
+			if (design.CheckCell(Display, Design.SHOW_DESCRIPTION) && !StringUtils.Blank(item.Excerpt))
 			{
 				var body = Xamarin.UIUtils.LabelBody(item.Excerpt, design);
 				body.MaxLines = BodyLines;
@@ -66,7 +66,7 @@ namespace NordaLix.UI
 				infos.Children.Add(body);
 			}
 			// Owner and date share one row, and the row is added even when both values are blank.
-			if (design.CheckCell(Display, 4) || design.CheckCell(Display, 8))
+			if (design.CheckCell(Display, Design.SHOW_OWNER) || design.CheckCell(Display, Design.SHOW_DATE))
 			{
 				var times = new StackLayout
 				{
@@ -74,7 +74,7 @@ namespace NordaLix.UI
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 				};
 				infos.Children.Add(times);
-				if (design.CheckCell(Display, 4))
+				if (design.CheckCell(Display, Design.SHOW_OWNER))
 				{
 					if (item.Owner != null && !StringUtils.Blank(item.Owner.Title))
 					{
@@ -86,7 +86,7 @@ namespace NordaLix.UI
 						times.Children.Add(label);
 					}
 				}
-				if (design.CheckCell(Display, 8))
+				if (design.CheckCell(Display, Design.SHOW_DATE))
 				{
 					if (!DateUtils.Blank(item.Created))
 					{
@@ -99,7 +99,7 @@ namespace NordaLix.UI
 					}
 				}
 			}
-			if (design.CheckCell(Display, 16) || design.CheckCell(Display, 32))
+			if (design.CheckCell(Display, Design.SHOW_RATING) || design.CheckCell(Display, Design.SHOW_PRICE))
 			{
 				var rateprices = new StackLayout
 				{
@@ -110,14 +110,14 @@ namespace NordaLix.UI
 
 				// The rating is drawn whenever 16 is on. The price is drawn only when the
 				// formatted price is non-blank.
-				if (design.CheckCell(Display, 16))
+				if (design.CheckCell(Display, Design.SHOW_RATING))
 				{
 					var stars = Xamarin.UIUtils.LabelStar(item.Rating, design, item.MaxRating);
 					stars.HorizontalOptions = LayoutOptions.Start;
 					rateprices.Children.Add(stars);
 				}
 
-				if (design.CheckCell(Display, 32) && !StringUtils.Blank(item.FormattedPrice))
+				if (design.CheckCell(Display, Design.SHOW_PRICE) && !StringUtils.Blank(item.FormattedPrice))
 				{
 					var label = Xamarin.UIUtils.LabelBody(item.FormattedPrice, design);
 					label.HorizontalTextAlignment = TextAlignment.End;

@@ -25,7 +25,7 @@ namespace NordaLix.UI
 						(iTunes.VALUE_KIND_SOFTWARE.Equals(((iTunesItem)item).GetKind()) || 
 						 iTunes.VALUE_KIND_SOFTWARE_MAC.Equals(((iTunesItem)item).GetKind()))))
 			)
-				return 0x4;
+				return 4;
 
 			return 0;
 		}
@@ -35,7 +35,7 @@ namespace NordaLix.UI
 		{
 			get
 			{
-				if (this.ImageAspect != 1 && this.ImageAspect != 0)
+				if (this.ImageAspect != AspectView.ASPECT_SQUARE && this.ImageAspect != 0)
 					return this.corners;
 
 				return ImageWidth * 0.19f;
@@ -48,7 +48,7 @@ namespace NordaLix.UI
     {
         public SquareIconCellRenderer()
         {
-			ImageAspect = 1;
+			ImageAspect = AspectView.ASPECT_SQUARE;
 			ImageWidth = 90;
         }
     }

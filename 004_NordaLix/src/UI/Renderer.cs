@@ -20,7 +20,7 @@ namespace NordaLix.UI
     public abstract class Renderer
     {
         public long Priority { get; set; } = 1;
-        public virtual int Display { get; set; } = -1;
+        public virtual int Display { get; set; } = Theme.Design.FROMDESIGN;
 
         /// <summary>
         /// index is -1 when the caller supplies no position.
@@ -155,8 +155,8 @@ namespace NordaLix.UI
         /// </summary>
         public static string GetTitle(string title, Design design)
         {
-            if (design.TitleCase == 2) return title.ToUpper();
-            else if (design.TitleCase == 0) return title.ToLower();
+            if (design.TitleCase == Design.UPPER) return title.ToUpper();
+            else if (design.TitleCase == Design.LOWER) return title.ToLower();
             else return title;
         }
 

@@ -87,7 +87,7 @@ namespace NordaLix.UI
                 {
 					Video = new VideoComponent(this, design)
 					{
-						AspectRatio = 16.0 / 9.0,
+						AspectRatio = AspectView.ASPECT_16BY9,
 						Width = 0,
 						Thumbnail = item.Image,
 						Navigation = parent.Navigation,
@@ -122,7 +122,7 @@ namespace NordaLix.UI
 				ImageComponent imageComponent = new ImageComponent(this, design)
 				{
 					Url = item.Image,
-					AspectRatio = 16.0/9.0,
+					AspectRatio = AspectView.ASPECT_16BY9,
 					Width = 0,
 					Corners = 0,
 				};
@@ -159,7 +159,7 @@ namespace NordaLix.UI
 
 				StackLayout stack = new StackLayout();
 				// Display flags pick parts: 1 title, 2 body, 4 owner, 8 date, 16 rating, 32 price.
-				if(design.CheckPage(Display, 1))
+				if(design.CheckPage(Display, Design.SHOW_TITLE))
                 {
 					Label title = new Label()
 					{
@@ -173,7 +173,7 @@ namespace NordaLix.UI
 				}
 
 				// The owner/date row is created when either page flag is set.
-				if(design.CheckPage(Display, 4) || design.CheckPage(Display, 8))
+				if(design.CheckPage(Display, Design.SHOW_OWNER) || design.CheckPage(Display, Design.SHOW_DATE))
 				{
 					StackLayout stack2 = new StackLayout()
 					{
@@ -182,7 +182,7 @@ namespace NordaLix.UI
 					};
 					stack.Children.Add(stack2);
 
-					if(design.CheckPage(Display, 4) && item.Owner != null && !StringUtils.Blank(item.Owner.Title))
+					if(design.CheckPage(Display, Design.SHOW_OWNER) && item.Owner != null && !StringUtils.Blank(item.Owner.Title))
 					{
 						Label owner = new Label()
 						{
@@ -206,7 +206,7 @@ namespace NordaLix.UI
 
 						stack2.Children.Add(owner);
 					}
-					if(design.CheckPage(Display, 8))
+					if(design.CheckPage(Display, Design.SHOW_DATE))
 					{
 						if (!DateUtils.Blank(item.Created))
 						{
@@ -226,7 +226,7 @@ namespace NordaLix.UI
 					}
 				}
 
-				if(design.CheckPage(Display, 16) || design.CheckPage(Display, 32))
+				if(design.CheckPage(Display, Design.SHOW_RATING) || design.CheckPage(Display, Design.SHOW_PRICE))
                 {
 					StackLayout starStack = new StackLayout()
 					{
@@ -236,7 +236,7 @@ namespace NordaLix.UI
 
 					stack.Children.Add(starStack);
 
-					if(design.CheckPage(Display, 16))
+					if(design.CheckPage(Display, Design.SHOW_RATING))
                     {
 						double value = item.Rating;
 
@@ -245,7 +245,7 @@ namespace NordaLix.UI
 						starStack.Children.Add(rating);
 					}
 
-					if (design.CheckPage(Display, 32))
+					if (design.CheckPage(Display, Design.SHOW_PRICE))
 					{
 						string price = item.FormattedPrice;
 
@@ -256,7 +256,7 @@ namespace NordaLix.UI
 					}
 				}
 
-				if(design.CheckPage(Display, 2))
+				if(design.CheckPage(Display, Design.SHOW_DESCRIPTION))
                 {
 					LabelComponent labelComponent = new LabelComponent(this, design)
 					{
@@ -268,7 +268,7 @@ namespace NordaLix.UI
 					body.FontFamily = design.BodyFontFamily;
 
 					// Only a value of 1 renders the body as HTML; anything else shows plain text.
-					if(GetHyperlink(design) == 1)
+					if(GetHyperlink(design) == Design.YES)
 					{
 						body.HtmlText = item.Body;
 					}

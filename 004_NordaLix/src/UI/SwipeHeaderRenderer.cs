@@ -34,7 +34,7 @@ namespace NordaLix.UI
 			// a height of 180.
 			AspectFrame frame = new AspectFrame
 			{
-				AspectRatio = 16.0 / 9.0,
+				AspectRatio = AspectView.ASPECT_16BY9,
 				HorizontalOptions = LayoutOptions.Start,
 				VerticalOptions = LayoutOptions.Start,
 				CornerRadius = 0,

@@ -13,7 +13,7 @@ namespace NordaLix.UI
 		{
 			TitleLines = 1;
 			BodyLines = 1;
-			Display = 1;
+			Display = Design.SHOW_TITLE;
 		}
 		/// <summary>
 		/// Shows only the title in a padded frame.

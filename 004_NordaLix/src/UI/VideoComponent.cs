@@ -40,7 +40,7 @@ namespace NordaLix.UI
 		{
 			// Style 2 always uses the tap-to-play thumbnail, and style 1 uses it only on Android.
 			// Every other style plays inline with autoplay.
-			if (Design.VideoStyle == 2 || (Design.VideoStyle == 1 && PlatformUtilsInterface.IsAndroid()))
+			if (Design.VideoStyle == Design.VIDEO_FULLESCREEN || (Design.VideoStyle == Design.VIDEO_FULLESCREEN_ANDROID && PlatformUtilsInterface.IsAndroid()))
 			{
 				View tmp = null;
 				// Without a thumbnail, a transparent frame still gives the tap an area to land on.

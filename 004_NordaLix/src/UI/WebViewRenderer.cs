@@ -12,7 +12,7 @@ namespace NordaLix.UI
 		public override long CanRender(Item item, long index)
 		{
 			if (StringUtils.Blank(item.Link)) return 0;
-			if (item.HandleLinks == 1) return 10;
+			if (item.HandleLinks == Item.OPEN_WEBVIEW) return 10;
 			return 1;
 		}
 		public override View Render(Item item, Parent parent, Page page, Design design, long index)

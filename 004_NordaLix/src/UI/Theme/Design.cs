@@ -206,7 +206,7 @@ namespace NordaLix.UI.Theme
         /// <summary>
         /// Width over height, about 1.78.
         /// </summary>
-        public double ImageAspect { get; set; } = 16d / 9d;
+        public double ImageAspect { get; set; } = AspectView.ASPECT_16BY9;
         public Design()
         {
             // Copies BodyBackgroundColor as it is at construction, which is White here. Later
