@@ -34,8 +34,8 @@ namespace NordaLix.UI
 			{
 				if (!(item is iTunesGenre) && item is iTunesItem)
 				{
-					var i = (iTunesItem) item;
-					if ("software".Equals(i.Entity) || "iPadSoftware".Equals(i.Entity) || "macSoftware".Equals(i.Entity))
+					var itunesItem = (iTunesItem) item;
+					if ("software".Equals(itunesItem.Entity) || "iPadSoftware".Equals(itunesItem.Entity) || "macSoftware".Equals(itunesItem.Entity))
 						return 3;
 				}
 			}

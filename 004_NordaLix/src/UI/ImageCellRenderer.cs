@@ -150,18 +150,18 @@ namespace NordaLix.UI
 				Height = Height > 0 ? Height - design.CellMargin.Top - design.CellMargin.Bottom : 0
 			};
 			wrap.Body.HorizontalOptions = LayoutOptions.FillAndExpand;
-			var com = new CellComponent(this, design)
+			var cell = new CellComponent(this, design)
 			{
 				Child = wrap.View
 			};
 			if (Height > 0)
 			{
-				com.Height = Height;
+				cell.Height = Height;
 			}
 			// Runs last, so subclasses can adjust the finished wrap and cell. It does nothing
 			// here.
-			FormatCell(wrap, com, item, design);
-			return com.View;
+			FormatCell(wrap, cell, item, design);
+			return cell.View;
 		}
 	}
 }

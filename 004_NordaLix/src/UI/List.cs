@@ -193,8 +193,8 @@ namespace NordaLix.UI
 		{
 			this.Clear();
 			this.Item.Clear();
-			bool req = await NordaLix.Load(this.Item);
-			if (req)
+			bool loaded = await NordaLix.Load(this.Item);
+			if (loaded)
 			{
 				await this.AddCells(this.Item);
 				return true;

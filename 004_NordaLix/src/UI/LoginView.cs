@@ -493,7 +493,7 @@ namespace NordaLix.UI
                     IsPassword = true
                 };
 
-				var View = new Button
+				var login = new Button
 				{
 					Margin = t,
 					TextColor = NordaLix.Design.LoginTextColor,
@@ -550,7 +550,7 @@ namespace NordaLix.UI
 				});
                 layout.Children.Add(Email);
                 layout.Children.Add(Password);
-                layout.Children.Add(View);
+                layout.Children.Add(login);
                 layout.Children.Add(Signup);
 				layout.Children.Add(Error);
 				layout.Children.Add(termsv);
@@ -622,7 +622,7 @@ namespace NordaLix.UI
                     dologin(null, null); 
                 });
 
-                View.Clicked += dologin;
+                login.Clicked += dologin;
 
                 Content = layout;
             }

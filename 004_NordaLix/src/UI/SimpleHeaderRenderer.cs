@@ -175,12 +175,12 @@ namespace NordaLix.UI
 				// The owner/date row is created when either page flag is set.
 				if(design.CheckPage(Display, Design.SHOW_OWNER) || design.CheckPage(Display, Design.SHOW_DATE))
 				{
-					StackLayout stack2 = new StackLayout()
+					StackLayout ownerDateStack = new StackLayout()
 					{
 						Orientation = StackOrientation.Horizontal,
 						HorizontalOptions = LayoutOptions.FillAndExpand,
 					};
-					stack.Children.Add(stack2);
+					stack.Children.Add(ownerDateStack);
 
 					if(design.CheckPage(Display, Design.SHOW_OWNER) && item.Owner != null && !StringUtils.Blank(item.Owner.Title))
 					{
@@ -204,7 +204,7 @@ namespace NordaLix.UI
 							owner.GestureRecognizers.Add(tap);
 						}
 
-						stack2.Children.Add(owner);
+						ownerDateStack.Children.Add(owner);
 					}
 					if(design.CheckPage(Display, Design.SHOW_DATE))
 					{
@@ -221,7 +221,7 @@ namespace NordaLix.UI
 								MaxLines = 1,
 								LineBreakMode = LineBreakMode.NoWrap
 							};
-							stack2.Children.Add(created);
+							ownerDateStack.Children.Add(created);
 						}
 					}
 				}

@@ -42,7 +42,7 @@ namespace NordaLix.UI
 			// Every other style plays inline with autoplay.
 			if (Design.VideoStyle == Design.VIDEO_FULLESCREEN || (Design.VideoStyle == Design.VIDEO_FULLESCREEN_ANDROID && PlatformUtilsInterface.IsAndroid()))
 			{
-				View tmp = null;
+				View preview = null;
 				// Without a thumbnail, a transparent frame still gives the tap an area to land on.
 				if (Utils.StringUtils.Blank(Thumbnail))
 				{
@@ -51,11 +51,11 @@ namespace NordaLix.UI
 					frame.VerticalOptions = LayoutOptions.FillAndExpand;
 					frame.BackgroundColor = Color.Transparent;
 					frame.BorderColor = Color.Transparent;
-					tmp = frame;
+					preview = frame;
 				}
 				else
 				{
-					tmp = new Image
+					preview = new Image
 					{
 						HorizontalOptions = LayoutOptions.FillAndExpand,
 						VerticalOptions = LayoutOptions.FillAndExpand,
@@ -70,19 +70,19 @@ namespace NordaLix.UI
 					HeightRequest = 30,
 					Source = Utils.Resources.GetImage("play.png")
 				};
-				this.Content = new OverlayImage(tmp, play)
+				this.Content = new OverlayImage(preview, play)
 				{
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				var tab = new TapGestureRecognizer();
-				tab.Tapped += (s, e) =>
+				var tap = new TapGestureRecognizer();
+				tap.Tapped += (s, e) =>
 				{
 					// The modal player gets Source as it is at tap time, and Navigation must be
 					// set by then.
 					Navigation.PushModalAsync(new FullScreenVideo(Source) { BackgroundColor = Color.Black });
 				};
-				Content.GestureRecognizers.Add(tab);
+				Content.GestureRecognizers.Add(tap);
 			}
 			else
 			{
@@ -100,7 +100,7 @@ namespace NordaLix.UI
 			}
 			// Both paths share one clipped frame sized from Width, Height and AspectRatio. Height
 			// is -1 unless it is set.
-			var frame2 = new AspectFrame
+			var aspectFrame = new AspectFrame
 			{
 				HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start,
 				Padding = 0,
@@ -113,8 +113,8 @@ namespace NordaLix.UI
 				SetWidth = Width, SetHeight = Height, AspectRatio = AspectRatio,
 				CornerRadius = 0
 			};
-			frame2.Init();
-			return frame2;
+			aspectFrame.Init();
+			return aspectFrame;
 		}
 	}
 
