@@ -63,7 +63,7 @@ namespace NordaLix.UI
         {
             // The load result is ignored here, so the content is rendered even after a failed
             // load.
-            var loaded = await NordaLix.Load(item);
+            await NordaLix.Load(item);
             page.Content = NordaLix.Render(item, this, page, design, renderer);
             if (item.Linked != null)
             {

@@ -32,9 +32,7 @@ namespace NordaLix.UI
 			// Latest embed becomes the app's current web view, replacing any earlier one.
 			NordaLix.CurrentWebView = webView;
 
-			AspectFrame aspectFrame = Xamarin.UIUtils.AspectFrame(webView);
-
-			return aspectFrame;
+			return Xamarin.UIUtils.AspectFrame(webView);
 		}
 
 		public static AspectFrame GetEmbed(string url, string embed, Design design)
@@ -51,9 +49,7 @@ namespace NordaLix.UI
 			
 			NordaLix.CurrentWebView = webView;
 
-			AspectFrame aspectFrame = Xamarin.UIUtils.AspectFrame(webView);
-
-			return aspectFrame;
+			return Xamarin.UIUtils.AspectFrame(webView);
 		}
 
 		public VideoComponent Video;
@@ -106,15 +102,11 @@ namespace NordaLix.UI
 				// wrapped as HTML instead.
 				if (!PlatformUtilsInterface.IsAndroid())
 				{
-					AspectFrame blog_frame = GetEmbed(item.EmbedUrl, item.Embed, design);
-
-					return blog_frame;
+					return GetEmbed(item.EmbedUrl, item.Embed, design);
 				}
 				else
                 {
-					AspectFrame blog_frame = GetEmbed(item.Embed, design);
-
-					return blog_frame;
+					return GetEmbed(item.Embed, design);
 				}
 			}
 			else if(item.IsSingle && !StringUtils.Blank(item.Image))
@@ -152,7 +144,7 @@ namespace NordaLix.UI
 			// Header items build their own content view.
 			if(item is HeaderItem headerItem)
             {
-				return headerItem.GetHeaderView();;
+				return headerItem.GetHeaderView();
             }
 			else if (item.IsSingle)
 			{
@@ -238,18 +230,14 @@ namespace NordaLix.UI
 
 					if(design.CheckPage(Display, Design.SHOW_RATING))
                     {
-						double value = item.Rating;
-
-						View rating = Xamarin.UIUtils.LabelStar(value, design);
+						View rating = Xamarin.UIUtils.LabelStar(item.Rating, design);
 						rating.HorizontalOptions = LayoutOptions.Start;
 						starStack.Children.Add(rating);
 					}
 
 					if (design.CheckPage(Display, Design.SHOW_PRICE))
 					{
-						string price = item.FormattedPrice;
-
-						Label label = Xamarin.UIUtils.LabelBody(price, design);
+						Label label = Xamarin.UIUtils.LabelBody(item.FormattedPrice, design);
 						label.HorizontalTextAlignment = TextAlignment.End;
 						label.HorizontalOptions = LayoutOptions.EndAndExpand;
 						starStack.Children.Add(label);
