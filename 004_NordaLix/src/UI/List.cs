@@ -133,7 +133,7 @@ namespace NordaLix.UI
 		public abstract View GetListView();
 		public abstract void Clear();
 		public abstract void AddCells(List<Item> children);
-		public abstract bool ViewEmpty();
+		public abstract bool ViewHasCells();
 		public List<Cell> RenderCells(List<Item> children)
 		{
 			List<Cell> cells = new List<Cell>();
@@ -223,9 +223,9 @@ namespace NordaLix.UI
 		public List<Item> next;
 		public virtual async void InfiniteScroll(object sender, ScrolledEventArgs e)
 		{
-			// Runs only once data is loaded, children exist and ViewEmpty holds. It appends the
+			// Runs only once data is loaded, children exist and ViewHasCells holds. It appends the
 			// prefetched page, then fetches the one after.
-			if(Item.DataLoaded == true && Item.Children != null && Item.Children.Count > 0 && ViewEmpty())
+			if(Item.DataLoaded == true && Item.Children != null && Item.Children.Count > 0 && ViewHasCells())
 			{
 				try
 				{
@@ -312,7 +312,7 @@ namespace NordaLix.UI
 				this.Cells.Children.Add(cell.View);
 			}
 		}
-		public override bool ViewEmpty()
+		public override bool ViewHasCells()
         {
             // True once more than one cell view is shown.
             return this.Cells.Children.Count > 1;

@@ -91,9 +91,9 @@ namespace NordaLix.UI
         }
 
         /// <summary>
-        /// Returns true when the section has cells, despite the name.
+        /// Returns true when the section has cells.
         /// </summary>
-        public override bool ViewEmpty()
+        public override bool ViewHasCells()
         {
             return ChildSection.Count > 0;
         }
