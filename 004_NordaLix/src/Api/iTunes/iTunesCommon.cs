@@ -33,7 +33,7 @@ namespace NordaLix.Api.iTunes
 				{
 					if ( IsSingle || Raw == null )
 					{
-						return StringUtils.Blank (Body) ? false : true;
+						return ! StringUtils.Blank (Body);
 					}
 				}
 
@@ -59,9 +59,9 @@ namespace NordaLix.Api.iTunes
 		{
 			JObject wrapper = new JObject ();
 			wrapper.Add(iTunes.JSON_RESULTCOUNT, 1);
-			JArray jarray = new JArray ();
-			jarray.Add (json);
-			wrapper.Add (iTunes.JSON_RESULTS, jarray);
+			JArray results = new JArray ();
+			results.Add (json);
+			wrapper.Add (iTunes.JSON_RESULTS, results);
 			return wrapper;
 		}
 
@@ -103,11 +103,11 @@ namespace NordaLix.Api.iTunes
 			{
 				foreach ( string price in iTunes.JSON_PRICES )
 				{
-					double amt2 = JsonUtils.GetDouble (item, price);
+					double amount = JsonUtils.GetDouble (item, price);
 
-					if ( amt2 != 0 && ( Price == 0 || amt2 < Price ) )
+					if ( amount != 0 && ( Price == 0 || amount < Price ) )
 					{
-						Price = amt2;
+						Price = amount;
 					}
 				}
 
@@ -179,16 +179,14 @@ namespace NordaLix.Api.iTunes
 
 						if ( ! StringUtils.Blank (released) )
 						{
-							DateTime date = DateUtils.Parse8601(released);
-							Created = date;
+							Created = DateUtils.Parse8601(released);
 						}
 
 						string updated = JsonUtils.GetString(item, iTunes.JSON_CURRENTVERSIONRELEASEDATE);
 
 						if ( ! StringUtils.Blank (updated) )
 						{
-							DateTime date = DateUtils.Parse8601(updated);
-							Updated = date;
+							Updated = DateUtils.Parse8601(updated);
 						}
 
 						SetPrice (item);
@@ -212,7 +210,7 @@ namespace NordaLix.Api.iTunes
 							Suffix = wrapper;
 						}
 
-						JArray ss = JsonUtils.GetArray (item, iTunes.JSON_SCREENSHOTURLS);
+						JArray screenshots = JsonUtils.GetArray (item, iTunes.JSON_SCREENSHOTURLS);
 
 						// Mac and iPad entities, and desktop or tablet devices, use the iPad
 						// screenshots when that list is non-empty. Otherwise the phone screenshots
@@ -222,17 +220,17 @@ namespace NordaLix.Api.iTunes
 						      DeviceInfo.Idiom == DeviceIdiom.Desktop ||
 							  DeviceInfo.Idiom == DeviceIdiom.Tablet )
 						{
-							JArray ss2 = JsonUtils.GetArray (item, iTunes.JSON_IPADSCREENSHOTURLS);
+							JArray ipadscreenshots = JsonUtils.GetArray (item, iTunes.JSON_IPADSCREENSHOTURLS);
 
-							if ( ss2 != null && ss2 != null && ss2.Count > 0 )
+							if ( ipadscreenshots != null && ipadscreenshots.Count > 0 )
 							{
-								ss = ss2;
+								screenshots = ipadscreenshots;
 							}
 						}
 
-						if ( ss != null && ss != null )
+						if ( screenshots != null )
 						{
-							foreach ( string screenshot in ss )
+							foreach ( string screenshot in screenshots )
 							{
 								// Gallery is appended to, not cleared, so each SetJson call adds
 								// the screenshots again.
@@ -252,14 +250,14 @@ namespace NordaLix.Api.iTunes
 			{
 				if ( ! FirstIsItem || ! first ) 
 				{
-					iTunesItem ii = new iTunesItem () {
+					iTunesItem child = new iTunesItem () {
 						FirstIsItem = true,
 						IsSingle = true,
 						Parent = this,
 						Entity = Entity
 					};
-					ii.SetJson (Wrap (result));  
-					AddChild (ii);
+					child.SetJson (Wrap (result));  
+					AddChild (child);
 				}
 
 				first = false;
@@ -281,7 +279,7 @@ namespace NordaLix.Api.iTunes
 		{
 			JArray array = GetArray ();
 			// Null when there is no raw JSON or the results array is empty.
-			return array == null || array.Count == 0 ? null : (JObject) ((JObject) array.First);
+			return array == null || array.Count == 0 ? null : (JObject) array.First;
 		}
 
 		public override object GetMeta(string key)
