@@ -314,8 +314,7 @@ namespace NordaLix.Api.iTunes
         {
             // The genre id is passed as a string and becomes the genreId query value. TextOnly
             // marks the entry as a title without artwork.
-            var item = new iTunesGenre(id, entity) { Title = title, TextOnly = true, Entity = entity };
-            return item;
+            return new iTunesGenre(id, entity) { Title = title, TextOnly = true, Entity = entity };
         }
 
         /// <summary>
@@ -551,9 +550,9 @@ namespace NordaLix.Api.iTunes
         public override async Task<bool> LoadDataImplementation()
         {
             string json = await NetUtils.GetString(GetUrl());
-            var o = (JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(json);
+            var response = (JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(json);
 
-            var feed = JsonUtils.GetObject(o, iTunes.JSON_FEED);
+            var feed = JsonUtils.GetObject(response, iTunes.JSON_FEED);
 
             // Re-reads the entity from TYPE_MAP rather than Entity, so a later change to Entity
             // does not affect how the feed is parsed.
@@ -661,8 +660,8 @@ namespace NordaLix.Api.iTunes
         public override async Task<bool> LoadDataImplementation()
         {
             string json = await NetUtils.GetString(GetUrl());
-            var o = (JObject) Newtonsoft.Json.JsonConvert.DeserializeObject(json);
-            SetJson(o);
+            var response = (JObject) Newtonsoft.Json.JsonConvert.DeserializeObject(json);
+            SetJson(response);
             return true;
         }
     }
