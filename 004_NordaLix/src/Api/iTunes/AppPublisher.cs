@@ -63,7 +63,7 @@ namespace NordaLix.Api.iTunes
 			Excerpt = "Version: " + VersionTracking.CurrentVersion + "\n"
 				+ "More Apps From " + Title + ":";
 
-			HandleChildren = 2;
+			HandleChildren = OPEN_BROWSER;
             Suffix = "publisher";
 
 			// The purchase buttons appear only while the app has ads that have not been removed.
