@@ -99,8 +99,6 @@ namespace NordaLix.Api.Wordpress
             {
                 foreach (JObject data in list)
                 {
-                    long count = JsonUtils.GetLong(data, Wordpress.COUNT);
-                    string id = JsonUtils.GetLong(data, Wordpress.ID) + "";
                     WordpressItemList item = GetItem(data);
                     item.Parent = this;
                     items.Add(item);
@@ -207,10 +205,10 @@ namespace NordaLix.Api.Wordpress
             foreach (WordpressItemList child in item.Children)
             {
 
-                Item result = GetHierachy(child, id);
+                WordpressItemList result = GetHierachy(child, id);
                 if (result != null)
                 {
-                    return (WordpressItemList)result;
+                    return result;
                 }
             }
 
@@ -232,8 +230,8 @@ namespace NordaLix.Api.Wordpress
                 while (i < items.Count)
                 {
                     JObject data = (JObject)items[i];
-                    long did = JsonUtils.GetLong(data, Wordpress.PARENT);
-                    if (did == id)
+                    long parentid = JsonUtils.GetLong(data, Wordpress.PARENT);
+                    if (parentid == id)
                     {
                         WordpressItemList child = GetItem(data);
 
@@ -267,7 +265,7 @@ namespace NordaLix.Api.Wordpress
                 {
                     if (childitem.SameChildren)
                     {
-                        AddHierarchy((WordpressItemList)childitem, items);
+                        AddHierarchy(childitem, items);
                     }
                 }
             }
