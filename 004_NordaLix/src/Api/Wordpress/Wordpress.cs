@@ -182,8 +182,7 @@ namespace NordaLix.Api.Wordpress
             // below.
             if ((int)response.StatusCode == 200)
             {
-                string result = await response.Content.ReadAsStringAsync();
-                return result;
+                return await response.Content.ReadAsStringAsync();
             }
 
             string body = await response.Content.ReadAsStringAsync();

@@ -38,8 +38,7 @@ namespace NordaLix.Api.Wordpress
             {
                 string result = await Wordpress.Api(Site, USER_EXISTS, fields);
                 // Only the exact body "true" counts as existing.
-                var exists = "true".Equals(result);
-				return exists;
+                return "true".Equals(result);
             }
             catch (Exception e)
             {
@@ -79,9 +78,7 @@ namespace NordaLix.Api.Wordpress
                 return null;
             }
 
-            User wpuser = await SaveLogin(user);
-
-            return wpuser;
+            return await SaveLogin(user);
         }
 
         /// <summary>

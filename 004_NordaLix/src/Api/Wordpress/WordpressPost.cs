@@ -140,8 +140,7 @@ namespace NordaLix.Api.Wordpress
 
         public JObject GetJSON()
         {
-            JObject json = (JObject)Raw;
-            return json;
+            return (JObject)Raw;
         }
 
         public override HashMap<string, object> Meta
