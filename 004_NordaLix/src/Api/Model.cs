@@ -116,7 +116,7 @@ namespace NordaLix.Api
             // A non-blank FormattedPrice set explicitly wins; otherwise the currency is put
             // straight in front of the number, e.g. currency "$" and price 1234.5 give
             // "$1,234.50". A null currency just yields "1,234.50".
-            get { if (!global::NordaLix.Utils.StringUtils.Blank(formattedprice)) return formattedprice; return currency + Price.ToString("#,##0.00"); }
+            get { if (!StringUtils.Blank(formattedprice)) return formattedprice; return currency + Price.ToString("#,##0.00"); }
             set { formattedprice = value; }
         }
         private double rating;
@@ -481,7 +481,7 @@ namespace NordaLix.Api
             get
             {
                 string url = EmbedUrl; if (!url.Blank())
-                    return global::NordaLix.Utils.HtmlUtils.Iframe(url);
+                    return HtmlUtils.Iframe(url);
 
                 return null;
             }
@@ -501,7 +501,7 @@ namespace NordaLix.Api
         public static void RemoveEmoji(List<Item> items)
         {
             foreach (Item item in items)
-                item.Title = global::NordaLix.Utils.StringUtils.RemoveEmoij(item.Title);
+                item.Title = StringUtils.RemoveEmoij(item.Title);
         }
     };
 
