@@ -1,13 +1,13 @@
 namespace NordaLix.Api
 {
 	/// <summary>
-	/// A static item with HandleLinks set to 1.
+	/// A static item with HandleLinks set to OPEN_WEBVIEW.
 	/// </summary>
 	public class WebItem : StaticItem
 	{
 		public WebItem() : base()
 		{
-			HandleLinks = 1;
+			HandleLinks = OPEN_WEBVIEW;
 		}
 	}
 }
