@@ -46,11 +46,11 @@ namespace NordaLix.Api
 		}
 
 		public virtual List<Item> AddChildren(object items){
-			List<Item> items1 = CreateChildren(items);
-			Children.AddRange(items1);
+			List<Item> children = CreateChildren(items);
+			Children.AddRange(children);
 			// An empty page marks the end of the list.
-			LastPage = items1.Count == 0;
-			return items1;
+			LastPage = children.Count == 0;
+			return children;
 		}
 
 		/// <summary>
