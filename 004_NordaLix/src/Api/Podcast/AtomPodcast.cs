@@ -106,9 +106,9 @@ namespace NordaLix.Api.Podcast
             string rss = ChannelRSS(id);
             XmlDocument xml = new XmlDocument();
             xml.XmlResolver = null;
-            WebRequest wr = WebRequest.Create(rss);
-            using var wrr = await wr.GetResponseAsync();
-            using var stream = wrr.GetResponseStream();
+            WebRequest request = WebRequest.Create(rss);
+            using var response = await request.GetResponseAsync();
+            using var stream = response.GetResponseStream();
             xml.Load(stream);
             SetXML(xml);
             return true;
