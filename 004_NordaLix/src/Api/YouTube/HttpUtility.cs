@@ -32,11 +32,11 @@ namespace NordaLix.Api.YouTube
 				{
 					using (HttpClient client = new HttpClient())
 					// Blocks on the async request with Result.
-					using (Stream strmReader = client.GetStreamAsync(filePath).Result)
+					using (Stream stream = client.GetStreamAsync(filePath).Result)
 					{
-						using (StreamReader srdrReader = new StreamReader(strmReader))
+						using (StreamReader reader = new StreamReader(stream))
 						{
-							sFileContents = srdrReader.ReadToEnd();
+							sFileContents = reader.ReadToEnd();
 						}
 					}
 				}
