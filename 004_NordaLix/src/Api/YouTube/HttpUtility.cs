@@ -144,8 +144,7 @@ namespace NordaLix.Api.YouTube
 			/// </summary>
 			public override string ToString()
 			{
-				int count = this.Count;
-				if (count == 0)
+				if (this.Count == 0)
 					return "";
 				
 				var sb = new StringBuilder();
