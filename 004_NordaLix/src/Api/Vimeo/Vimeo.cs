@@ -356,7 +356,7 @@ namespace NordaLix.Api.Vimeo
 
     public class VimeoAlbumVideos : VimeoVideoList
     {
-        public VimeoAlbumVideos(string alubmid) : base(alubmid, Vimeo.ALBUM)
+        public VimeoAlbumVideos(string albumid) : base(albumid, Vimeo.ALBUM)
         {
         }
 
