@@ -363,8 +363,8 @@ namespace NordaLix.Api.Vimeo
         public override async Task<List<Video>> GetVideos(int page)
         {
             var videos =
-                await Vimeo.Client.GetAlbumVideosAsync(UserId.Me, Convert.ToInt64(id), page, Vimeo.PerPage, "manual",
-                    "asc");
+                await Vimeo.Client.GetAlbumVideosAsync(UserId.Me, Convert.ToInt64(id), page, Vimeo.PerPage, Vimeo.MANUAL,
+                    Vimeo.ASC);
             return videos.Data;
         }
     }
