@@ -240,23 +240,23 @@ namespace NordaLix.Api.Vimeo
             var last = "";
             if (pictures != null)
             {
-                Size p1 = null;
-                foreach (var p2 in pictures.Sizes)
+                Size picked = null;
+                foreach (var size in pictures.Sizes)
                 {
-                    if (p2.Width < max || p1 == null)
+                    if (size.Width < max || picked == null)
                     {
-                        p1 = p2;
+                        picked = size;
                     }
                     else
                     {
-                        // The first size is always taken above, so p1 is set here.
-                        last = p1.Link;
+                        // The first size is always taken above, so picked is set here.
+                        last = picked.Link;
                     }
                 }
 
                 // The final value is the last size narrower than max, or the first size if none is;
                 // null pictures or no sizes give an empty string.
-                last = p1?.Link ?? "";
+                last = picked?.Link ?? "";
             }
 
             // Strips the "?r=pad" query from the link when RemovePadding is set, which is the
