@@ -281,7 +281,7 @@ namespace NordaLix.Api.Vimeo
 
         public static string GetVideoPhotoUrl(long id)
         {
-            return GetVideoPhotoUrl(id.ToString() ?? "", PHOTO640);
+            return GetVideoPhotoUrl(id.ToString(), PHOTO640);
         }
 
         public static string GetVideoPhotoUrl(string id, string size)
@@ -331,7 +331,7 @@ namespace NordaLix.Api.Vimeo
                     {
                         // Icon uses the widest picture under 640 px and Image the widest under
                         // 1280 px.
-                        var item = new VimeoAlbumVideos(album.GetAlbumId().ToString() ?? "");
+                        var item = new VimeoAlbumVideos(album.GetAlbumId().ToString());
                         item.Title = album.Name;
                         item.Body = album.Description;
                         item.Parent = this;
@@ -421,7 +421,7 @@ namespace NordaLix.Api.Vimeo
                 {
                     if (Add(project))
                     {
-                        var item = new VimeoProjectVideos(project.GetProjectId().ToString() ?? "");
+                        var item = new VimeoProjectVideos(project.GetProjectId().ToString());
                         item.Title = project.Name;
                         item.Parent = this;
                         item.Icon = Vimeo.VIMEO + "://" + Vimeo.PROJECT + "?id=" + item.Id;
