@@ -536,8 +536,7 @@ namespace NordaLix.Api.Vimeo
 
         public override async Task<object> GetItems(int page)
         {
-            var list = await GetVideos(page);
-            return list;
+            return await GetVideos(page);
         }
 
         public abstract Task<List<Video>> GetVideos(int page);
