@@ -373,19 +373,19 @@ namespace NordaLix.Api.Vimeo
     {
         public override async Task<string> LoadImage(string url)
         {
-            var p = NetUtils.DecodeParams(url);
+            var parameters = NetUtils.DecodeParams(url);
             // The project check must come first: a project URL matches neither "album" test, but
             // order keeps the two cases distinct if one name ever contains the other.
             if (url.Contains(Vimeo.PROJECT))
             {
-                var project = new VimeoProjectVideos(p["id"]);
+                var project = new VimeoProjectVideos(parameters["id"]);
                 await project.LoadData();
                 var children = project.Children;
                 return children != null && children.Count > 0 ? children[0].Icon : "";
             }
             else if (url.Contains(Vimeo.ALBUM))
             {
-                var project = new VimeoAlbumVideos(p["id"]);
+                var project = new VimeoAlbumVideos(parameters["id"]);
                 await project.LoadData();
                 var children = project.Children;
                 return children != null && children.Count > 0 ? children[0].Icon : "";
