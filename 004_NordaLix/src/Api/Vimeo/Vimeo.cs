@@ -385,9 +385,9 @@ namespace NordaLix.Api.Vimeo
             }
             else if (url.Contains(Vimeo.ALBUM))
             {
-                var project = new VimeoAlbumVideos(parameters["id"]);
-                await project.LoadData();
-                var children = project.Children;
+                var album = new VimeoAlbumVideos(parameters["id"]);
+                await album.LoadData();
+                var children = album.Children;
                 return children != null && children.Count > 0 ? children[0].Icon : "";
             }
             return "";
