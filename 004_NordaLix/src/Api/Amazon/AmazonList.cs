@@ -119,8 +119,7 @@ namespace NordaLix.Api.Amazon
             {
                 if (!Site.AccessKey.Blank())
                 {
-                    var json = await Amazon.Search(SearchTerm, page, Site);
-                    return json;
+                    return await Amazon.Search(SearchTerm, page, Site);
                 }
             }
             catch (System.Exception e)
@@ -129,8 +128,7 @@ namespace NordaLix.Api.Amazon
                 Console.WriteLine(e.StackTrace);
             }
 
-            JObject ajo = await AmazonRapid.Search(SearchTerm, page, null, null, Site);
-            return ajo;
+            return await AmazonRapid.Search(SearchTerm, page, null, null, Site);
         }
     }
 }
