@@ -383,7 +383,7 @@ namespace NordaLix.Api.eBay
         /// user token comes back blank. An exception from GetAccessToken still reaches the caller
         /// and does not trigger the fallback.
         /// </summary>
-        public static async Task<string> GuarnteedAccessToken()
+        public static async Task<string> GuaranteedAccessToken()
         {
             string token = RefreshToken.Blank() ? null : await GetAccessToken();
             if(token.Blank())
@@ -396,7 +396,7 @@ namespace NordaLix.Api.eBay
 
         public static async Task<JObject> Api(string path, Dictionary<string, string> fields)
         {
-            var json = await Api(path, fields, await GuarnteedAccessToken());
+            var json = await Api(path, fields, await GuaranteedAccessToken());
             return json;
         }
 

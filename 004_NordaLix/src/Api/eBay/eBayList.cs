@@ -93,7 +93,7 @@ namespace NordaLix.Api.eBay
             }
             else if (Query.ContainsKey(eBay.FILTER)) Query.Remove(eBay.FILTER);
 
-            var json = await eBay.Api(eBay.SEARCH, Query, await eBay.GuarnteedAccessToken(), Site);
+            var json = await eBay.Api(eBay.SEARCH, Query, await eBay.GuaranteedAccessToken(), Site);
             return json.GetArray(eBay.JSON_ITEM_SUMMARIES);
         }
     }
