@@ -81,8 +81,8 @@ namespace NordaLix.Api.eBay
         public const string SCOPE_INVENTORY_READONLY = "https://api.ebay.com/oauth/api_scope/sell.inventory.readonly";
         public const string SCOPE_ACCOUNT = "https://api.ebay.com/oauth/api_scope/sell.account";
         public const string SCOPE_ACCOUNT_READONLY = "https://api.ebay.com/oauth/api_scope/sell.account.readonly";
-        public const string SCOPE_FULLFILLMENT = "https://api.ebay.com/oauth/api_scope/sell.fulfillment";
-        public const string SCOPE_FULLFILLMENT_READONLY = "https://api.ebay.com/oauth/api_scope/sell.fulfillment.readonly";
+        public const string SCOPE_FULFILLMENT = "https://api.ebay.com/oauth/api_scope/sell.fulfillment";
+        public const string SCOPE_FULFILLMENT_READONLY = "https://api.ebay.com/oauth/api_scope/sell.fulfillment.readonly";
         public const string SCOPE_ANALYTICS_READONLY = "https://api.ebay.com/oauth/api_scope/sell.analytics.readonly";
         public const string SCOPE_FINANCES = "https://api.ebay.com/oauth/api_scope/sell.finances";
         public const string SCOPE_DISPUTE = "https://api.ebay.com/oauth/api_scope/sell.payment.dispute";
@@ -105,7 +105,7 @@ namespace NordaLix.Api.eBay
         public const string GTIN = "gtin";
         public const string CHARITY_IDS = "charity_ids";
         public const string FIELD_GROUPS = "fieldgroups";
-        public const string COMPATIBAILITY_FILTER = "compatibility_filter";
+        public const string COMPATIBILITY_FILTER = "compatibility_filter";
         public const string AUTO_CORRECT = "auto_correct";
         public const string CATEGORY_IDS = "category_ids";
         public const string FILTER = "filter";
