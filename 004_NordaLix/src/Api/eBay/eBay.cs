@@ -276,7 +276,7 @@ namespace NordaLix.Api.eBay
         {
             JObject json = await GetCodeToken(code);
             CheckError(json);
-            return json.GetString("refresh_token");
+            return json.GetString(JSON_REFRESH_TOKEN);
         }
 
         public static async Task<JObject> GetCodeToken(string code)
