@@ -283,8 +283,7 @@ namespace NordaLix.Api.eBay
         {
             var fields = new Dictionary<string, string>();
             fields.Add(CODE, code);
-            var json = await GetAccessToken(fields, VALUE_AUTHORIZATION_CODE);
-            return json;
+            return await GetAccessToken(fields, VALUE_AUTHORIZATION_CODE);
         }
 
         public static async Task<string> GetAppToken()
@@ -303,8 +302,7 @@ namespace NordaLix.Api.eBay
             var scopes = new List<string>();
             scopes.Add(SCOPE_API);
             fields.Add(GRANT_TYPE, granttype);
-            var json = await GetAccessToken(fields, scopes);
-            return json;
+            return await GetAccessToken(fields, scopes);
         }
 
         /// <summary>
@@ -332,8 +330,7 @@ namespace NordaLix.Api.eBay
         public static async Task<JObject> GetAccessToken(string refreshtoken) {
             var fields = new Dictionary<string, string>();
             fields.Add(VALUE_REFRESH_TOKEN, refreshtoken);
-            JObject json = await GetAccessToken(fields, VALUE_REFRESH_TOKEN);
-            return json;
+            return await GetAccessToken(fields, VALUE_REFRESH_TOKEN);
         }
 
         /// <summary>
@@ -396,14 +393,12 @@ namespace NordaLix.Api.eBay
 
         public static async Task<JObject> Api(string path, Dictionary<string, string> fields)
         {
-            var json = await Api(path, fields, await GuaranteedAccessToken());
-            return json;
+            return await Api(path, fields, await GuaranteedAccessToken());
         }
 
         public static async Task<JObject> Api(string path, Dictionary<string, string> fields, string accesstoken)
         {
-            var json = await Api(path, fields, accesstoken, Site);
-            return json;
+            return await Api(path, fields, accesstoken, Site);
         }
 
         /// <summary>
