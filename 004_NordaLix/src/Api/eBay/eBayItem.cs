@@ -55,9 +55,9 @@ namespace NordaLix.Api.eBay
             // This throws when the JSON has no seller object.
             Owner = new eBaySeller(json.GetObject(eBay.JSON_SELLER).GetString(eBay.JSON_USERNAME));
 
-            JArray al = json.GetArray(eBay.JSON_ADDITIONAL_IMAGES);
-            if (al != null && al != null)
-                foreach (JObject entry in al)
+            JArray images = json.GetArray(eBay.JSON_ADDITIONAL_IMAGES);
+            if (images != null)
+                foreach (JObject entry in images)
                     Gallery.Add(entry.GetString(eBay.JSON_IMAGE_URL));
 
             Excerpt = json.GetString(eBay.JSON_SHORT_DESCRIPTION);
