@@ -1,6 +1,6 @@
 // Stand-in for the Android launcher: starts the activity marked [Activity(MainLauncher = true)], as tapping the app's icon would, on the text device.
 //
-//   dotnet run --project 001_CalleBexDroid -- [--tablet] [--server URL]
+//   dotnet run --project CalleBex.Droid -- [--tablet] [--server URL]
 //
 //   --tablet      the device is a tablet (default: a phone)
 //   --server URL  the app's servers (the film-review WordPress site and the app-list API) are at
